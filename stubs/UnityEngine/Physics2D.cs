@@ -41,8 +41,8 @@ namespace UnityEngine
             set { if (value != spin) asleep = false; spin = value; }
         }
 
-        /// <summary>velocity += force / mass.</summary>
-        public void AddForce(Vector2 force) { velocity += force / mass; }
+        /// <summary>velocity += force / mass on a dynamic body; kinematic and static bodies take no force.</summary>
+        public void AddForce(Vector2 force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass; }
 
         /// <summary>True after Sleep until WakeUp or a velocity change, and while the body is still.</summary>
         public bool IsSleeping() { return asleep || (linearVelocity == Vector2.zero && spin == 0f); }
