@@ -86,9 +86,14 @@ public static class World
             initialStatics = new List<KeyValuePair<FieldInfo, object>>();
             foreach (Type type in typeof(ManagerData).Assembly.GetTypes())
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters)
+                    if (!field.IsLiteral && !type.ContainsGenericParameters)
                         initialStatics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
         }
-        foreach (KeyValuePair<FieldInfo, object> entry in initialStatics) entry.Key.SetValue(null, entry.Value);
+        foreach (KeyValuePair<FieldInfo, object> entry in initialStatics)
+        {
+            // A kept collection (the joystick's axes) is emptied; everything else gets its first value back.
+            if (entry.Key.IsInitOnly) (entry.Value as System.Collections.IDictionary)?.Clear();
+            else entry.Key.SetValue(null, entry.Value);
+        }
     }
 }
