@@ -1,7 +1,8 @@
 // The game's prefabs, built once per world under an inactive holder kept across scene loads (so,
 // like Unity's prefab assets, they never wake): the character, the nine items with their
 // projectiles, shells and muzzle flashes, the soul, the chips particles, the destructible and the
-// surface effects. Art is blank placeholder sprites; skin sprites are named by body part.
+// surface effects, and the walls' physics material (one asset, so a bounce set in the pause menu
+// holds in every later arena). Art is blank placeholder sprites; skin sprites are named by body part.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,6 +45,7 @@ public static class Prefabs
     public static List<Sprite> ItemSprites = new List<Sprite>();
     /// <summary>Four skins ("Nothing" and three costumes) of 19 sprites each.</summary>
     public static Sprite[][] Skins;
+    public static PhysicsMaterial2D Boundaries;
 
     public static void Build()
     {
@@ -69,6 +71,9 @@ public static class Prefabs
         SurfaceParticles.AddComponent<ParticleSystem>();
         BulletHole = Kit.Child(Holder, "Bullet Hole");
         Kit.Sprite(BulletHole, "Bullet Hole", 0.1f, 0.1f, -40);
+        Boundaries = new PhysicsMaterial2D();
+        Boundaries.name = "Boundaries";
+        Boundaries.bounciness = 2;
 
         Character = BuildCharacter();
 

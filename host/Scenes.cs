@@ -161,8 +161,9 @@ public static class Scenes
         GameObject go = Kit.Child(panel, name, x, 860);
         CharacterFinder finder = go.AddComponent<CharacterFinder>();
         finder.isPlayerFinder = isPlayerFinder;
-        finder.arrow = Kit.Image(go, "Arrow", 0, -40);
         finder.name = Kit.Text(go, "Name", "", 0, 0).transform;
+        // The arrow points at the fighter under its name, so it moves and hides with it.
+        finder.arrow = Kit.Image(finder.name.gameObject, "Arrow", 0, -40);
         return finder;
     }
 
@@ -363,9 +364,6 @@ public static class Scenes
 
         GameObject bounds = Kit.Root("Screen Boundaries");
         ScreenBoundaries sb = bounds.AddComponent<ScreenBoundaries>();
-        PhysicsMaterial2D material = new PhysicsMaterial2D();
-        material.name = "Boundaries";
-        material.bounciness = 2;
         Transform[] walls = new Transform[3];
         string[] wallNames = { "Top", "Left", "Right" };
         for (int i = 0; i < 3; i++)
@@ -373,7 +371,7 @@ public static class Scenes
             GameObject wall = Kit.Child(bounds, wallNames[i]);
             wall.tag = "Arena";
             wall.layer = arena;
-            Kit.Box(wall, i == 0 ? 40 : 1, i == 0 ? 1 : 20, i == 1 ? -0.5f : i == 2 ? 0.5f : 0, i == 0 ? 0.5f : 0).sharedMaterial = material;
+            Kit.Box(wall, i == 0 ? 40 : 1, i == 0 ? 1 : 20, i == 1 ? -0.5f : i == 2 ? 0.5f : 0, i == 0 ? 0.5f : 0).sharedMaterial = Prefabs.Boundaries;
             walls[i] = wall.transform;
         }
         Kit.Body(walls[1].gameObject, RigidbodyType2D.Static);

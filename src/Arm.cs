@@ -28,6 +28,15 @@ public class Arm : MonoBehaviour
     bool isFiring;
     bool willDropAfterFiring;
 
+    /// <summary>
+    /// Holds an item that can still be fired: its upper arm and hand are in play. A throwable
+    /// hidden by its own throw counts.
+    /// </summary>
+    public bool hasUsableItem
+    {
+        get { return item && gameObject.activeInHierarchy && hand.gameObject.activeInHierarchy; }
+    }
+
     void Awake()
     {
         character = GetComponentInParent<Character>();
@@ -60,6 +69,14 @@ public class Arm : MonoBehaviour
     }
 
     /// <summary>
+    /// A hand or upper arm may break at any time; the turns follow at once.
+    /// </summary>
+    void Update()
+    {
+        SettleTurns();
+    }
+
+    /// <summary>
     /// Tosses the held item away; nothing when the hand is empty.
     /// </summary>
     public void DropItem()
@@ -75,17 +92,18 @@ public class Arm : MonoBehaviour
         droppedItem.Drop();
         SettleTurns();
 
-        // The "Flying" hint, once ever, when the player is left unarmed.
-        if (character.isPlayer && !character.isCustomizeable && !character.hasItems && !PlayerPrefs.HasKey("Lost Weapons For The First Time"))
+        // The "Flying" hint, once ever, when the player is left unarmed in play.
+        if (character.isPlayer && !character.isCustomizeable && !character.isDefeated && !character.hasItems && !PlayerPrefs.HasKey("Lost Weapons For The First Time"))
             UITutorial.hasLostWeapons = true;
     }
 
     /// <summary>
-    /// Aims at a screen point, fires, recoils and restores. Ignored while a shot is under way.
+    /// Aims at a screen point, fires, recoils and restores. Ignored while a shot is under way or
+    /// without a usable item.
     /// </summary>
     public void AimAt(Vector3 screenPoint)
     {
-        if (isAiming || isRecoiling || isRestoring || !item || !gameObject.activeInHierarchy) return;
+        if (isAiming || isRecoiling || isRestoring || !hasUsableItem) return;
         // The IK target lives under the character root, so both moves happen in the root's space.
         Vector3 aimPoint = ik.parent.InverseTransformPoint(Camera.main.ScreenToWorldPoint(screenPoint));
         aimPoint.z = ik.localPosition.z;
@@ -106,10 +124,11 @@ public class Arm : MonoBehaviour
         }
         isAiming = false;
 
-        // The item may have been dropped or swapped while aiming; whatever is held now fires.
+        // The item may have been dropped, swapped or lost with the hand while aiming; whatever is
+        // held and usable now fires.
         isRecoiling = true;
         Item firedItem = item;
-        if (firedItem)
+        if (hasUsableItem)
         {
             isFiring = true;
             firedItem.Action();
@@ -147,16 +166,18 @@ public class Arm : MonoBehaviour
     }
 
     /// <summary>
-    /// With both hands full exactly one arm has the turn (the back arm on a tie). Otherwise both
-    /// have it, so an arm whose partner is empty can always fire.
+    /// With both hands holding usable items exactly one arm has the turn (the back arm on a tie).
+    /// Otherwise every arm but one whose item went with its hand or upper arm has it, so an arm
+    /// whose partner is empty or broken can always fire.
     /// </summary>
     void SettleTurns()
     {
         Arm back = character.backArm;
         Arm front = character.frontArm;
-        if (!back.item || !front.item)
+        if (!back.hasUsableItem || !front.hasUsableItem)
         {
-            back.isMyTurn = front.isMyTurn = true;
+            back.isMyTurn = !back.item || back.hasUsableItem;
+            front.isMyTurn = !front.item || front.hasUsableItem;
         }
         else if (back.isMyTurn == front.isMyTurn)
         {

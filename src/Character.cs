@@ -34,11 +34,11 @@ public class Character : MonoBehaviour
     public bool isRagdoll;
 
     /// <summary>
-    /// Either arm holds an item, even one hidden while it is thrown.
+    /// Either arm holds an item it can still use, even one hidden while it is thrown.
     /// </summary>
     public bool hasItems
     {
-        get { return backArm.item || frontArm.item; }
+        get { return backArm.hasUsableItem || frontArm.hasUsableItem; }
     }
 
     // Limbs still in play; Limb.Deactivate takes its own entries out.
@@ -124,6 +124,10 @@ public class Character : MonoBehaviour
         {
             PlayerPrefs.SetInt("Rounds Played", PlayerPrefs.GetInt("Rounds Played") + 1);
         }
+
+        // Each held item may fall from the defeated fighter's hands.
+        foreach (Arm arm in new[] { backArm, frontArm })
+            if (UnityEngine.Random.value <= ManagerSettings.itemDropOnDefeatChance) arm.DropItem();
 
         if (OnGemDestroyed != null) OnGemDestroyed(this);
     }

@@ -92,6 +92,11 @@ public class Item :MonoBehaviour {
 
 		// Set once, on the first contact while unowned, and never cleared here.
 		hasHitSurface = true;
+
+		// A loose weapon may go off by itself; Action's unowned branch then kicks it back.
+		if (isWeapon && ! isThrowable && Random.value <= ManagerSettings.weaponShootsWithoutOwnerChance) {
+			Action ();
+		}
 	}
 
 	/// <summary>

@@ -82,6 +82,55 @@ public partial class FightTests
     }
 
     [Fact]
+    public void Arm_BrokenArmGivesUpItsGunAndTurn()
+    {
+        Play(Arms("Pulalker", "Minipuffer"));
+        Character me = World.Player;
+        Item front = me.frontArm.item;
+        Limb upper = Part(me, "Back Upper Arm");
+        upper.Damage(upper.transform.position, upper.health);
+        for (int i = 0; i < 2; i++)
+        {
+            World.Tap(World.Enemy.gem.position);
+            Settle(me.frontArm);
+        }
+        Assert.Equal(2, Shots(front).Length);
+        Assert.True(me.hasItems);
+        Limb hand = Part(me, "Front Hand");
+        hand.Damage(hand.transform.position, hand.health);
+        Assert.False(me.hasItems);
+        Assert.Equal(0, StandIn.ExceptionCount);
+    }
+
+    [Fact]
+    public void Defeat_DropsGunsThatGoOffAtTheirFirstContact()
+    {
+        foreach (float chance in new[] { 1f, 0f })
+        {
+            Play(Arms("Pulalker", "Minipuffer"));
+            PlayerPrefs.DeleteKey("Lost Weapons For The First Time");
+            ManagerSettings.itemDropOnDefeatChance = ManagerSettings.weaponShootsWithoutOwnerChance = chance;
+            Character me = World.Player;
+            Item[] guns = { me.backArm.item, me.frontArm.item };
+            Limb head = me.gem.parent.GetComponent<Limb>();
+            head.Damage(head.transform.position, head.health);
+            Assert.Equal(chance == 0, guns.All(gun => gun.character == me));
+            Assert.False(UITutorial.hasLostWeapons);
+            me.DropItems();
+            Collider2D surface = Col(GameObject.Find("Surface").transform);
+            foreach (Item gun in guns)
+            {
+                Vector2 before = gun.rigidbody.velocity;
+                StandIn.Contact(Col(gun), surface);
+                Vector2 kick = before - (Vector2)gun.transform.right * ManagerSettings.noOwnerItemShootSelfKnockBackForce * chance;
+                Assert.Equal((int)chance, Shots(gun).Length);
+                Assert.True((gun.rigidbody.velocity - kick).magnitude < 0.001f);
+            }
+        }
+        Assert.Equal(0, StandIn.ExceptionCount);
+    }
+
+    [Fact]
     public void Character_RagdollAndDefeatOnce()
     {
         Play();

@@ -145,6 +145,18 @@ public class HelperTests
     }
 
     [Fact]
+    public void Rope_TurnsTowardItsEnd()
+    {
+        World.Play();
+        Transform rope = World.Enemy.gem.parent.Find("Rope");
+        rope.parent.position += new Vector3(0.6f, 0.8f, 0);
+        StandIn.Frame();
+        Vector3 toEnd = (rope.GetComponent<Rope>().ropeEnd.position - rope.position).normalized;
+        Vector3 axis = rope.rotation * new Vector3(0, Mathf.Sign(rope.localScale.y), 0);
+        Assert.True((axis - toEnd).magnitude < 0.01f);
+    }
+
+    [Fact]
     public void Rope_AndSkinUprighter_FollowTheLimbs()
     {
         World.Play();

@@ -135,6 +135,20 @@ public class PauseMenuTests
     }
 
     [Fact]
+    public void UIPause_BounceHoldsInTheNextArena()
+    {
+        World.Play();
+        OpenPause();
+        Do("set UIPause.sliderBounce 1");
+        Do("call UIPause.Continue");
+        Collider2D wall = ScreenBoundaries.leftCollider;
+        Do("call ManagerGameplay.LoadNextRandomUnlockedArena");
+        Do("wait 3");
+        Assert.NotEqual(wall, ScreenBoundaries.leftCollider);
+        Assert.Equal(0f, ScreenBoundaries.leftCollider.sharedMaterial.bounciness);
+    }
+
+    [Fact]
     public void UIPause_StartRestoresStoredSettings()
     {
         World.Play();

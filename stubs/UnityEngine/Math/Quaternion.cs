@@ -70,7 +70,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Rotation whose z axis points along forward and whose y axis is as close to upwards as possible.
-        /// Identity when forward is zero; when upwards is zero or parallel to forward another up is used.
+        /// Identity when forward is zero; when upwards is zero or parallel to forward, the shortest turn
+        /// of the z axis onto forward (FromToRotation(Vector3.forward, forward), as Unity documents).
         /// </summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -78,8 +79,13 @@ namespace UnityEngine
             if (f.sqrMagnitude == 0f)
                 return identity;
             Vector3 r = Vector3.Cross(upwards, f);
-            if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Vector3.up, f);
-            if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Vector3.back, f);
+            if (r.sqrMagnitude < 1e-10f)
+            {
+                Vector3 axis = Vector3.Cross(Vector3.forward, f);
+                // Straight back along z: half a turn about y.
+                if (axis.sqrMagnitude < 1e-10f) return f.z > 0f ? identity : new Quaternion(0f, 1f, 0f, 0f);
+                return AngleAxis((float)Math.Atan2(axis.magnitude, f.z) * Mathf.Rad2Deg, axis);
+            }
             r.Normalize();
             Vector3 u = Vector3.Cross(f, r);
             return FromAxes(r, u, f);
