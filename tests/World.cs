@@ -11,10 +11,13 @@ using UnityEngine;
 /// <summary>
 /// Starts each test in a clean world the way the program starts: a fresh stand-in, the game's
 /// statics as they were before any game code ran, its own PlayerPrefs file, then the host's boot.
+/// Test classes derive from it: xunit disposes each test's instance, which ends the world and removes
+/// its PlayerPrefs file, so a run leaves no file behind.
 /// </summary>
-public static class World
+public class World : IDisposable
 {
     static List<KeyValuePair<FieldInfo, object>> initialStatics;
+    static string prefsFile;
 
     /// <summary>
     /// A new world with an empty PlayerPrefs file; <paramref name="prefs"/> may write saved data
@@ -22,8 +25,9 @@ public static class World
     /// </summary>
     public static void Start(Action prefs = null, bool development = false)
     {
-        Clear();
-        StandIn.PrefsPath = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N") + ".playerprefs.json");
+        End();
+        prefsFile = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N") + ".playerprefs.json");
+        StandIn.PrefsPath = prefsFile;
         prefs?.Invoke();
         Scenes.Boot(development);
     }
@@ -53,6 +57,16 @@ public static class World
 
     public static void Run(float seconds) { StandIn.Run(seconds); }
 
+    /// <summary>A host command, e.g. "call UIPause.Continue"; returns what the host prints.</summary>
+    public static string Do(string line) { return Commands.Execute(line); }
+
+    /// <summary>Breaks the gem's limb (the head) with all its health: the character is defeated.</summary>
+    public static void BreakGem(Character character)
+    {
+        Limb head = character.gem.GetComponentInParent<Limb>();
+        head.Damage(head.transform.position, head.health);
+    }
+
     /// <summary>
     /// A touch pressed and lifted at a world point, one frame each.
     /// </summary>
@@ -76,6 +90,16 @@ public static class World
     public static object Get(object target, string field)
     {
         return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    public void Dispose() { End(); }
+
+    /// <summary>Ends the world and removes the PlayerPrefs file of the last Start.</summary>
+    static void End()
+    {
+        Clear();
+        if (prefsFile != null) File.Delete(prefsFile);
+        prefsFile = null;
     }
 
     static void Clear()

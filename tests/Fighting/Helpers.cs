@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace Fighting;
 
-public partial class FightTests
+public partial class FightTests : World
 {
     /// <summary>World.Play with the one-time hints seen, so none pauses the round.</summary>
     static void Play(Action prefs = null, bool development = false)

@@ -17,8 +17,7 @@ public partial class FightTests
         Assert.Equal(2, fighters.Length);
         Assert.All(fighters, c => Assert.True(!c.isPlayer && c.GetComponent<AI>()));
         Assert.True(ManagerGameplay.instance.isDemo && ManagerUserInterface.instance.uiDemo.activeSelf);
-        Limb head = fighters[1].gem.parent.GetComponent<Limb>();
-        head.Damage(head.transform.position, head.health);
+        World.BreakGem(fighters[1]);
         Assert.True(fighters[1].isDefeated);
         Assert.Matches(@"scene [234] loaded \(\w+\): .+ vs ", Commands.Execute("wait 6"));
         Assert.True(!fighters[0] && Object.FindObjectsOfType<AI>().Length == 2 && ManagerGameplay.instance.isDemo);
@@ -65,7 +64,9 @@ public partial class FightTests
     {
         World.Start(() => PlayerPrefs.SetInt("Saw Tutorial", 1));
         World.Run(3);
-        Assert.All(Object.FindObjectsOfType<AI>(), ai => Assert.True(ai.isAwake));
+        AI[] ais = Object.FindObjectsOfType<AI>();
+        Assert.Equal(2, ais.Length);
+        Assert.All(ais, ai => Assert.True(ai.isAwake));
         ManagerGameplay.instance.StartPlaying();
         World.Run(4);
         AI enemy = ManagerGameplay.instance.ai;

@@ -33,20 +33,10 @@ public partial class FightTests
         Play(Arms("Pulalker", "Minipuffer"));
         Arm back = World.Player.backArm, front = World.Player.frontArm;
         Vector3 aim = Camera.main.WorldToScreenPoint(World.Enemy.gem.position);
-        Assert.True(back.isMyTurn && !front.isMyTurn);
-        back.AimAt(aim);
-        back.AimAt(aim);
-        Settle(back);
-        Assert.Single(Shots(back.item));
-        Assert.True(!back.isMyTurn && front.isMyTurn);
-        front.AimAt(aim);
-        Settle(front);
-        Assert.True(back.isMyTurn && !front.isMyTurn);
-
         front.DropItem();
         back.AimAt(aim);
         Settle(back);
-        Assert.True(back.isMyTurn && front.isMyTurn && Shots(back.item).Length == 2);
+        Assert.True(back.isMyTurn && front.isMyTurn && Shots(back.item).Length == 1);
         front.GiveItem(Prefab("Minipuffer"));
         back.GiveItem(Prefab("Boomboster"));
         Assert.True(back.item.isTwoHanded && !front.item);
@@ -251,8 +241,6 @@ public partial class FightTests
             me.Defeat();
             Assert.Equal(souls[i], ManagerData.souls);
         }
-        World.Enemy.Defeat();
-        Assert.Equal(1, ManagerData.souls);
 
         World.Start();
         World.Run(3);

@@ -6,16 +6,8 @@ using Xunit;
 
 namespace Menus;
 
-public class AudioTimeTests
+public class AudioTimeTests : World
 {
-    static string Do(string line) { return Commands.Execute(line); }
-
-    static void BreakGem(Character character)
-    {
-        Limb head = character.gem.GetComponentInParent<Limb>();
-        head.Damage(head.transform.position, head.health);
-    }
-
     static int Shots(AudioSource source, string clip) { return StandIn.OneShots(source).Count(c => c.name == clip); }
 
     static int Shells() { return Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Pulalker Shell")); }

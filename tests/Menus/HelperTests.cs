@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Menus;
 
-public class HelperTests
+public class HelperTests : World
 {
     static Collider2D FastBody(Vector2 velocity)
     {
@@ -126,8 +126,7 @@ public class HelperTests
     {
         World.Play();
         Transform gem = World.Player.gem;
-        Limb head = World.Enemy.gem.GetComponentInParent<Limb>();
-        head.Damage(head.transform.position, head.health);
+        World.BreakGem(World.Enemy);
         StandIn.Frame();
         Soul soul = Object.FindObjectOfType<Soul>();
         Assert.Equal(gem, soul.target);
@@ -185,7 +184,7 @@ public class HelperTests
         Transform root = World.Player.transform;
         Assert.Equal(World.Player.gem.parent, Tools.FindByExactName(root, "Head"));
         Transform face = Tools.FindByExactName(root, "Face Skin");
-        Assert.Equal("Face Skin", face.name);
+        Assert.Equal(World.Player.gem.parent.Find("Face Skin"), face);
         Assert.Null(Tools.FindByExactName(root, "Skin"));
         Assert.Equal(19, Tools.FindAllByRoughName(root, "Skin").Count);
         face.gameObject.SetActive(false);

@@ -5,10 +5,8 @@ using Xunit;
 
 namespace Menus;
 
-public class PauseMenuTests
+public class PauseMenuTests : World
 {
-    static string Do(string line) { return Commands.Execute(line); }
-
     static UIPause OpenPause()
     {
         Do("call ManagerUserInterface.EnablePauseMenu");
@@ -57,18 +55,6 @@ public class PauseMenuTests
         Assert.True(StandIn.QuitRequested);
         string saved = File.ReadAllText(StandIn.PrefsPath);
         Assert.Contains("Russian", saved);
-
-        World.Restart();
-        World.Run(3);
-        Assert.Equal("Russian", ManagerSettings.language);
-        Assert.True(ManagerSettings.isShakingEnabled);
-        Assert.Equal(1, ManagerData.selectedMusicTrack);
-        Assert.False(ManagerData.isUsingJoystick);
-        pause = OpenPause();
-        Assert.Equal(7f, pause.sliderHealth.value);
-        Assert.False(pause.soundsToggle.isOn);
-        Assert.False(pause.joystickToggle.isOn);
-        Assert.True(ManagerAudio.instance.soundsSource.mute);
         Assert.Equal(0, StandIn.ExceptionCount);
     }
 

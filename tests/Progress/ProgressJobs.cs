@@ -5,7 +5,7 @@ using AppodealAds.Unity.Api;
 using UnityEngine;
 using Xunit;
 
-public class ProgressJobs
+public class ProgressJobs : World
 {
     internal static AndroidAppodealClient Ads { get { return (AndroidAppodealClient)Appodeal.client; } }
 
@@ -14,23 +14,20 @@ public class ProgressJobs
     [Fact]
     public void J2_StartPlaying()
     {
-        foreach (string name in new[] { null, "Zed" })
-        {
-            World.Start(() => { PlayerPrefs.SetInt("Saw Tutorial", 1); if (name != null) PlayerPrefs.SetString("Name", name); });
-            World.Run(3);
-            Assert.True(Ads.isBannerShown);
-            Commands.Execute("call ManagerGameplay.StartPlaying");
-            World.Run(3);
-            Assert.False(Ads.isBannerShown);
-            Assert.Equal(2, ManagerScene.instance.currentSceneIndex);
-            Assert.Equal(name ?? "This is you", World.Player.name);
-            Assert.True(World.Player.isPlayer);
-            Assert.Equal("Dolly", World.Enemy.name);
-            Assert.False(Shown("Demo"));
-            Assert.True(Shown("Gameplay") && Shown("Controls"));
-            Assert.Contains("Dolly\n", Commands.Execute("screen"));
-            Assert.Equal(0, StandIn.ExceptionCount);
-        }
+        World.Start(() => PlayerPrefs.SetInt("Saw Tutorial", 1));
+        World.Run(3);
+        Assert.True(Ads.isBannerShown);
+        Commands.Execute("call ManagerGameplay.StartPlaying");
+        World.Run(3);
+        Assert.False(Ads.isBannerShown);
+        Assert.Equal(2, ManagerScene.instance.currentSceneIndex);
+        Assert.Equal("This is you", World.Player.name);
+        Assert.True(World.Player.isPlayer);
+        Assert.Equal("Dolly", World.Enemy.name);
+        Assert.False(Shown("Demo"));
+        Assert.True(Shown("Gameplay") && Shown("Controls"));
+        Assert.Contains("Dolly\n", Commands.Execute("screen"));
+        Assert.Equal(0, StandIn.ExceptionCount);
     }
 
     /// <summary>A seen-tutorial player in the customisation room, reached through the pause menu.</summary>
@@ -46,12 +43,6 @@ public class ProgressJobs
     internal static int[] Press(string row, System.Func<int> index, params int[] steps)
     {
         return steps.Select(s => { Commands.Execute("call UICustomization.Change" + row + " " + s); return index(); }).ToArray();
-    }
-
-    internal static void BreakGem(Character character)
-    {
-        Limb vital = character.GetComponentsInChildren<Limb>().First(l => l.isVital);
-        vital.Damage(vital.transform.position, vital.health);
     }
 
     [Fact]

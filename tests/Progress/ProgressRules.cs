@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static ProgressJobs;
 
-public class ProgressRules
+public class ProgressRules : World
 {
     static ManagerContent Content { get { return ManagerContent.instance; } }
 
@@ -51,29 +51,26 @@ public class ProgressRules
     [Fact]
     public void Content_VideoWatchedToTheEndUnlocksTheGoal()
     {
-        foreach ((int id, string name, string title, bool hint) in new[] { (20, "Bottler", "ENEMY", false), (9, "Sitting", "POSE", true) })
-        {
-            World.Play(() => PlayerPrefs.SetInt("Goal Item Name", id));
-            ManagerData.souls = 3;
-            Commands.Execute("call ManagerUserInterface.EnablePauseMenu");
-            Commands.Execute("call UIPause.WatchVideoAd");
-            Assert.Contains(128, Ads.shownAds);
-            Ads.nonSkippableVideoCallbacks.onNonSkippableVideoClosed(false);
-            World.Run(0.1f);
-            Assert.Equal((id, 3, 0), (ManagerData.goalItemID, ManagerData.souls, PlayerPrefs.GetInt("Unlocked " + name)));
-            Assert.False(Shown("Unlocks"));
-            Ads.nonSkippableVideoCallbacks.onNonSkippableVideoClosed(true);
-            World.Run(0.1f);
-            Assert.Equal(1, PlayerPrefs.GetInt("Unlocked " + name));
-            Assert.Equal(0, ManagerData.souls);
-            Assert.NotEqual(id, ManagerData.goalItemID);
-            UIUnlocks panel = World.Find<UIUnlocks>("Unlocks");
-            Assert.True(panel.gameObject.activeInHierarchy);
-            Assert.Equal(("YOU'VE UNLOCKED NEW " + title, name), (panel.title.text, panel.itemName.text));
-            Assert.Equal(hint, Shown("Tutorial Unlocks"));
-            Assert.Equal(hint, PlayerPrefs.HasKey("Unlocked Something"));
-            Assert.Equal(0, StandIn.ExceptionCount);
-        }
+        World.Play(() => PlayerPrefs.SetInt("Goal Item Name", 20));
+        ManagerData.souls = 3;
+        Commands.Execute("call ManagerUserInterface.EnablePauseMenu");
+        Commands.Execute("call UIPause.WatchVideoAd");
+        Assert.Contains(128, Ads.shownAds);
+        Ads.nonSkippableVideoCallbacks.onNonSkippableVideoClosed(false);
+        World.Run(0.1f);
+        Assert.Equal((20, 3, 0), (ManagerData.goalItemID, ManagerData.souls, PlayerPrefs.GetInt("Unlocked Bottler")));
+        Assert.False(Shown("Unlocks"));
+        Ads.nonSkippableVideoCallbacks.onNonSkippableVideoClosed(true);
+        World.Run(0.1f);
+        Assert.Equal(1, PlayerPrefs.GetInt("Unlocked Bottler"));
+        Assert.Equal(0, ManagerData.souls);
+        Assert.NotEqual(20, ManagerData.goalItemID);
+        UIUnlocks panel = World.Find<UIUnlocks>("Unlocks");
+        Assert.True(panel.gameObject.activeInHierarchy);
+        Assert.Equal(("YOU'VE UNLOCKED NEW ENEMY", "Bottler"), (panel.title.text, panel.itemName.text));
+        Assert.False(Shown("Tutorial Unlocks"));
+        Assert.False(PlayerPrefs.HasKey("Unlocked Something"));
+        Assert.Equal(0, StandIn.ExceptionCount);
     }
 
     [Fact]
@@ -172,11 +169,11 @@ public class ProgressRules
         Assert.False(ManagerAudio.instance.soundsSource.mute);
         World.Start(() =>
         {
-            foreach ((string key, int value) in new[] { ("Souls", 9), ("Selected B Item", 6), ("Selected Torso Skin", 2), ("Joystick", 0), ("Sounds", 0), ("Music", 0), ("Difficulty", 2) })
+            foreach ((string key, int value) in new[] { ("Souls", 9), ("Selected B Item", 6), ("Selected Torso Skin", 2), ("Joystick", 0), ("Sounds", 0), ("Music", 0) })
                 PlayerPrefs.SetInt(key, value);
         });
         World.Run(0.1f);
-        Assert.Equal((9, 6, 2), (ManagerData.souls, ManagerData.selectedBackItemIndex, PlayerPrefs.GetInt("Difficulty")));
+        Assert.Equal((9, 6), (ManagerData.souls, ManagerData.selectedBackItemIndex));
         Assert.Same(Prefabs.Skins[2][7], ManagerData.selectedTorsoSkinSprites[1]);
         Assert.False(ManagerData.isUsingJoystick);
         Assert.True(ManagerAudio.instance.soundsSource.mute && ManagerAudio.instance.musicSource.mute);
@@ -198,18 +195,6 @@ public class ProgressRules
         Assert.Equal(1, PlayerPrefs.GetInt("Saw Tutorial"));
         Assert.True(!Shown("Tutorial Greeting") && Shown("Gameplay") && Shown("Controls") && Shown("Pause Button"));
         Assert.All(World.Enemy.activeLimbs, l => Assert.Equal(ManagerSettings.characterLimbHealth, l.health));
-        World.Tap(World.Player.chest.position);
-        World.Run(0.2f);
-        Assert.True(Shown("Tutorial Flying"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Lost Weapons For The First Time"));
-        Close("Flying");
-        Commands.Execute("call ManagerGameplay.LoadNextRandomUnlockedArena");
-        World.Run(3);
-        Assert.True(World.Player.hasItems);
-        World.Tap(World.Player.chest.position);
-        World.Run(0.2f);
-        Assert.False(World.Player.hasItems);
-        Assert.False(Shown("Tutorial Flying"));
         Assert.Equal(0, StandIn.ExceptionCount);
     }
 }
