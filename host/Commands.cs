@@ -145,12 +145,10 @@ public static class Commands
         throw failure;
     }
 
+    /// <summary>What the buttons' methods take: an int, or a GameObject by name.</summary>
     static object Argument(string arg, Type type)
     {
         if (type == typeof(int)) return int.Parse(arg, CultureInfo.InvariantCulture);
-        if (type == typeof(float)) return Number(arg);
-        if (type == typeof(bool)) return Bool(arg);
-        if (type == typeof(string)) return arg;
         if (type == typeof(GameObject))
         {
             // Scene objects (inactive ones too) before prefabs, active ones first.

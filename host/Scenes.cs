@@ -49,13 +49,12 @@ public static class Scenes
         ManagerContent content = managers.AddComponent<ManagerContent>();
         ManagerTime time = managers.AddComponent<ManagerTime>();
         ManagerScene scene = managers.AddComponent<ManagerScene>();
-        ManagerGameplay gameplay = managers.AddComponent<ManagerGameplay>();
+        managers.AddComponent<ManagerGameplay>();
         ManagerInput input = managers.AddComponent<ManagerInput>();
         ManagerAds ads = managers.AddComponent<ManagerAds>();
 
         audio.soundsSource = Kit.Child(managers, "Sounds").AddComponent<AudioSource>();
         audio.musicSource = Kit.Child(managers, "Music").AddComponent<AudioSource>();
-        audio.musicSource.loop = true;
         audio.musicTracks.AddRange(new[] { Kit.Clip("Track 1"), Kit.Clip("Track 2"), Kit.Clip("Track 3") });
 
         content.itemsPrefabs.AddRange(Prefabs.Items);
@@ -71,8 +70,6 @@ public static class Scenes
         cameraObject.tag = "MainCamera";
         cameraObject.transform.position = new Vector3(0, 0, -10);
         Camera camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 5;
         cameraObject.AddComponent<ProCamera2D>();
         cameraObject.AddComponent<ProCamera2DShake>();
         cameraObject.AddComponent<Preserver>();
@@ -92,16 +89,14 @@ public static class Scenes
 
         GameObject fadeObject = Kit.Root("Fade Canvas");
         Canvas fadeCanvas = fadeObject.AddComponent<Canvas>();
-        fadeCanvas.sortingOrder = short.MaxValue - 1;
         fadeObject.AddComponent<Preserver>();
         Image fade = Kit.Image(fadeObject, "Fade", 960, 540, Color.black);
 
         GameObject demo = Kit.Root("Demo");
         Canvas demoCanvas = demo.AddComponent<Canvas>();
-        demoCanvas.sortingOrder = 10;
         demo.AddComponent<UIDemo>();
         demo.AddComponent<Preserver>();
-        Kit.Button(demo, "Play Button", gameplay.StartPlaying, 960, 540);
+        Kit.Button(demo, "Play Button", 960, 540);
 
         GameObject canvas = Kit.Root("UI");
         canvas.AddComponent<Canvas>();
@@ -116,12 +111,11 @@ public static class Scenes
         input.joystickForce = 0.2f;
 
         ui.uiDemo = demo;
-        ui.uiGameplay = BuildGameplayPanel(canvas, ui, content);
+        ui.uiGameplay = BuildGameplayPanel(canvas);
         ui.uiControls = BuildControlsPanel(canvas);
         ui.uiPause = BuildPausePanel(canvas);
         ui.uiUnlocks = BuildUnlocksPanel(canvas);
         ui.uiTutorial = BuildTutorialPanel(canvas);
-        Kit.Set(ui, "buttonClickSound", Kit.Clip("Button Click"));
 
         Kit.Set(scene, "fade", fade);
         Kit.Set(scene, "fadeTimeInSeconds", 0.5f);
@@ -139,15 +133,15 @@ public static class Scenes
         foreach (GameObject root in new[] { managers, cameraObject, events, arrow, fadeObject, demo, canvas }) root.SetActive(true);
     }
 
-    static GameObject BuildGameplayPanel(GameObject canvas, ManagerUserInterface ui, ManagerContent content)
+    static GameObject BuildGameplayPanel(GameObject canvas)
     {
         GameObject panel = Kit.Child(canvas, "Gameplay");
         UIGameplay gameplay = panel.AddComponent<UIGameplay>();
-        gameplay.pause = Kit.Button(panel, "Pause Button", ui.EnablePauseMenu, 1840, 1000).gameObject;
+        gameplay.pause = Kit.Button(panel, "Pause Button", 1840, 1000).gameObject;
         gameplay.souls = Kit.Text(panel, "Souls", "0", 80, 1000);
         gameplay.goal = Kit.Text(panel, "Goal", "", 160, 1000);
         gameplay.goalDescription = Kit.Text(panel, "Goal Description", "", 400, 950);
-        gameplay.goalResetButton = Kit.Button(panel, "Goal Reset Button", content.GetNewGoal, 80, 900).gameObject;
+        gameplay.goalResetButton = Kit.Button(panel, "Goal Reset Button", 80, 900).gameObject;
 
         CharacterFinder player = Finder(panel, "Player Finder", true, 600);
         CharacterFinder enemy = Finder(panel, "Enemy Finder", false, 1300);
@@ -171,8 +165,8 @@ public static class Scenes
         GameObject panel = Kit.Child(canvas, "Controls");
         UIControls controls = panel.AddComponent<UIControls>();
         GameObject jump = Kit.Child(panel, "Jump Buttons");
-        Kit.Button(jump, "Jump Left", controls.JumpLeft, 100, 100);
-        Kit.Button(jump, "Jump Right", controls.JumpRight, 1820, 100);
+        Kit.Button(jump, "Jump Left", 100, 100);
+        Kit.Button(jump, "Jump Right", 1820, 100);
         controls.jumpButtons = jump;
         return panel;
     }
@@ -186,22 +180,22 @@ public static class Scenes
         GameObject credits = Kit.Child(panel, "Credits", 960, 540);
         Kit.Image(credits, "Credits Background", 0, 0, Color.black);
         Kit.Label(credits, "Credits Text", Localization.Word.Credits_text, 0, 100);
-        Kit.Button(credits, "Close Credits", () => pause.Close(credits), 0, -400, null, Localization.Word.Credits_close);
+        Kit.Button(credits, "Close Credits", 0, -400, null, Localization.Word.Credits_close);
         credits.SetActive(false);
         pause.credits = credits;
 
-        Kit.Button(panel, "Continue", pause.Continue, 960, 900, null, Localization.Word.Continue);
-        Kit.Button(panel, "Change Language", pause.ChangeLanguage, 960, 820, null, Localization.Word.Change_language);
-        pause.shaking = Kit.Button(panel, "Shaking", pause.SwitchShaking, 960, 740, null, Localization.Word.Turn_on_off_shaking).transform.Find("Text").GetComponent<Text>();
-        Kit.Button(panel, "Show Tutorial", pause.ResetTutorial, 960, 660, null, Localization.Word.Show_tutorial);
-        Kit.Button(panel, "Edit Character", pause.EditCharacter, 960, 580, null, Localization.Word.Edit_character);
-        Kit.Button(panel, "Credits Button", () => pause.Open(credits), 960, 500, null, Localization.Word.Credits);
-        Kit.Button(panel, "Watch Video Ad", pause.WatchVideoAd, 960, 420, null, Localization.Word.Watch_video_ad);
-        Kit.Button(panel, "Quit", pause.Quit, 960, 100, null, Localization.Word.Quit);
-        Kit.Button(panel, "Twitter", pause.Twitter, 1700, 100, "Twitter");
-        pause.blogButton = Kit.Button(panel, "Blog", pause.Blog, 1800, 100, "VK").gameObject;
-        Kit.Button(panel, "Previous Track", pause.PrevTrack, 1500, 900, "<");
-        Kit.Button(panel, "Next Track", pause.NextTrack, 1700, 900, ">");
+        Kit.Button(panel, "Continue", 960, 900, null, Localization.Word.Continue);
+        Kit.Button(panel, "Change Language", 960, 820, null, Localization.Word.Change_language);
+        pause.shaking = Kit.Button(panel, "Shaking", 960, 740, null, Localization.Word.Turn_on_off_shaking).transform.Find("Text").GetComponent<Text>();
+        Kit.Button(panel, "Show Tutorial", 960, 660, null, Localization.Word.Show_tutorial);
+        Kit.Button(panel, "Edit Character", 960, 580, null, Localization.Word.Edit_character);
+        Kit.Button(panel, "Credits Button", 960, 500, null, Localization.Word.Credits);
+        Kit.Button(panel, "Watch Video Ad", 960, 420, null, Localization.Word.Watch_video_ad);
+        Kit.Button(panel, "Quit", 960, 100, null, Localization.Word.Quit);
+        Kit.Button(panel, "Twitter", 1700, 100, "Twitter");
+        pause.blogButton = Kit.Button(panel, "Blog", 1800, 100, "VK").gameObject;
+        Kit.Button(panel, "Previous Track", 1500, 900, "<");
+        Kit.Button(panel, "Next Track", 1700, 900, ">");
         Kit.Label(panel, "Support", Localization.Word.Support, 960, 40);
 
         pause.sliderAds = Kit.Slider(panel, "Ads Slider", 1, 10, 5, pause.AdsSliderValueChange, 300, 900);
@@ -230,7 +224,7 @@ public static class Scenes
         UIUnlocks unlocks = panel.AddComponent<UIUnlocks>();
         unlocks.title = Kit.Text(panel, "Unlock Title", "", 0, 100);
         unlocks.itemName = Kit.Text(panel, "Unlock Name", "", 0, 0);
-        Kit.Button(panel, "Unlocks Continue", () => panel.SetActive(false), 0, -200, null, Localization.Word.Continue);
+        Kit.Button(panel, "Unlocks Continue", 0, -200, null, Localization.Word.Continue);
         return panel;
     }
 
@@ -240,35 +234,35 @@ public static class Scenes
         UITutorial tutorial = panel.AddComponent<UITutorial>();
         tutorial.blackScreen = Kit.Image(panel, "Black Screen", 0, 0, new Color(0, 0, 0, 0.7f)).gameObject;
         tutorial.blackScreen.SetActive(false);
-        tutorial.greeting = Hint(panel, tutorial, "Greeting", Localization.Word.Tutorial_greeting);
-        tutorial.shooting = Hint(panel, tutorial, "Shooting", Localization.Word.Tutorial_shooting);
-        tutorial.jumping = Hint(panel, tutorial, "Jumping", Localization.Word.Tutorial_jumping);
-        tutorial.slowmotion = Hint(panel, tutorial, "Slow Motion", Localization.Word.Tutorial_slowmotion);
-        tutorial.goal = Hint(panel, tutorial, "Goal", Localization.Word.Tutorial_goal);
-        tutorial.soulsCollection = Hint(panel, tutorial, "Souls Collection", Localization.Word.Tutorial_souls_collection);
-        tutorial.firstCollectedSoul = Hint(panel, tutorial, "First Soul", Localization.Word.Tutorial_first_soul);
-        tutorial.flying = Hint(panel, tutorial, "Flying", Localization.Word.Tutorial_flying);
-        tutorial.losing = Hint(panel, tutorial, "Losing", Localization.Word.Tutorial_losing);
-        tutorial.unlocks = Hint(panel, tutorial, "Unlocks", Localization.Word.Tutorial_unlocks);
-        tutorial.unlockedEverything = Hint(panel, tutorial, "Unlocked Everything", Localization.Word.Tutorial_unlocked_everything);
-        tutorial.unlockedBugs = Hint(panel, tutorial, "Unlocked Bugs", Localization.Word.Tutorial_unlocked_bugs);
+        tutorial.greeting = Hint(panel, "Greeting", Localization.Word.Tutorial_greeting);
+        tutorial.shooting = Hint(panel, "Shooting", Localization.Word.Tutorial_shooting);
+        tutorial.jumping = Hint(panel, "Jumping", Localization.Word.Tutorial_jumping);
+        tutorial.slowmotion = Hint(panel, "Slow Motion", Localization.Word.Tutorial_slowmotion);
+        tutorial.goal = Hint(panel, "Goal", Localization.Word.Tutorial_goal);
+        tutorial.soulsCollection = Hint(panel, "Souls Collection", Localization.Word.Tutorial_souls_collection);
+        tutorial.firstCollectedSoul = Hint(panel, "First Soul", Localization.Word.Tutorial_first_soul);
+        tutorial.flying = Hint(panel, "Flying", Localization.Word.Tutorial_flying);
+        tutorial.losing = Hint(panel, "Losing", Localization.Word.Tutorial_losing);
+        tutorial.unlocks = Hint(panel, "Unlocks", Localization.Word.Tutorial_unlocks);
+        tutorial.unlockedEverything = Hint(panel, "Unlocked Everything", Localization.Word.Tutorial_unlocked_everything);
+        tutorial.unlockedBugs = Hint(panel, "Unlocked Bugs", Localization.Word.Tutorial_unlocked_bugs);
         return panel;
     }
 
     /// <summary>One tutorial panel "Tutorial X": its text and a button closing it (the greeting has
     /// accept and decline). The accept words follow each text word in Localization.Word.</summary>
-    static GameObject Hint(GameObject parent, UITutorial tutorial, string name, Localization.Word word)
+    static GameObject Hint(GameObject parent, string name, Localization.Word word)
     {
         GameObject panel = Kit.Child(parent, "Tutorial " + name);
         Kit.Label(panel, "Tutorial " + name + " Text", word, 0, 100);
         if (word == Localization.Word.Tutorial_greeting)
         {
-            Kit.Button(panel, "Tutorial Accept", tutorial.AcceptTutorial, -300, -400, null, word + 1);
-            Kit.Button(panel, "Tutorial Decline", tutorial.DeclineTutorial, 300, -400, null, word + 2);
+            Kit.Button(panel, "Tutorial Accept", -300, -400, null, word + 1);
+            Kit.Button(panel, "Tutorial Decline", 300, -400, null, word + 2);
         }
         else
         {
-            Kit.Button(panel, "Tutorial " + name + " Button", () => tutorial.CloseChosenTutorial(panel), 0, -400, null, word + 1);
+            Kit.Button(panel, "Tutorial " + name + " Button", 0, -400, null, word + 1);
         }
         panel.SetActive(false);
         return panel;
@@ -285,33 +279,33 @@ public static class Scenes
         UICustomization ui = panel.AddComponent<UICustomization>();
         ui.inactiveColor = new Color(1, 1, 1, 0.35f);
         float y = 1000;
-        ui.backWeaponName = Row(panel, "Back Weapon", Localization.Word.Back_arm, ui.ChangeBackWeapon, y -= 80, out _, out _);
-        ui.frontWeaponName = Row(panel, "Front Weapon", Localization.Word.Front_arm, ui.ChangeFrontWeapon, y -= 80, out ui.frontWeaponArrowLeftButton, out ui.frontWeaponArrowRightButton);
-        ui.poseName = Row(panel, "Pose", Localization.Word.Pose, ui.ChangePose, y -= 80, out _, out _);
-        ui.headName = Row(panel, "Head", Localization.Word.Hair, ui.ChangeHead, y -= 80, out _, out _);
-        ui.faceName = Row(panel, "Face", Localization.Word.Face, ui.ChangeFace, y -= 80, out _, out _);
-        ui.torsoName = Row(panel, "Torso", Localization.Word.Torso, ui.ChangeTorso, y -= 80, out _, out _);
-        ui.handsName = Row(panel, "Hands", Localization.Word.Hands, ui.ChangeHands, y -= 80, out _, out _);
-        ui.legsName = Row(panel, "Legs", Localization.Word.Legs, ui.ChangeLegs, y -= 80, out _, out _);
-        ui.feetName = Row(panel, "Feet", Localization.Word.Feet, ui.ChangeFeet, y -= 80, out _, out _);
+        ui.backWeaponName = Row(panel, "Back Weapon", Localization.Word.Back_arm, y -= 80, out _, out _);
+        ui.frontWeaponName = Row(panel, "Front Weapon", Localization.Word.Front_arm, y -= 80, out ui.frontWeaponArrowLeftButton, out ui.frontWeaponArrowRightButton);
+        ui.poseName = Row(panel, "Pose", Localization.Word.Pose, y -= 80, out _, out _);
+        ui.headName = Row(panel, "Head", Localization.Word.Hair, y -= 80, out _, out _);
+        ui.faceName = Row(panel, "Face", Localization.Word.Face, y -= 80, out _, out _);
+        ui.torsoName = Row(panel, "Torso", Localization.Word.Torso, y -= 80, out _, out _);
+        ui.handsName = Row(panel, "Hands", Localization.Word.Hands, y -= 80, out _, out _);
+        ui.legsName = Row(panel, "Legs", Localization.Word.Legs, y -= 80, out _, out _);
+        ui.feetName = Row(panel, "Feet", Localization.Word.Feet, y -= 80, out _, out _);
 
         Kit.Label(panel, "Name Label", Localization.Word.Name_label, 1400, 300);
         GameObject field = Kit.Child(panel, "Name Input", 1400, 240);
         field.AddComponent<Image>();
         ui.nameInput = field.AddComponent<InputField>();
         ui.nameInput.onEndEdit.AddListener(text => ui.SaveCharacterName());
-        Kit.Button(panel, "Apply", ui.Apply, 1400, 100, null, Localization.Word.Apply);
+        Kit.Button(panel, "Apply", 1400, 100, null, Localization.Word.Apply);
 
         roots.Add(panel);
         foreach (GameObject root in roots) root.SetActive(true);
     }
 
-    /// <summary>One customisation row: label, value text and the two arrow buttons stepping -1 / +1.</summary>
-    static Text Row(GameObject panel, string name, Localization.Word word, UnityEngine.Events.UnityAction<int> change, float y, out Text left, out Text right)
+    /// <summary>One customisation row: label, value text and the two arrow buttons (`call` passes their step, -1 or 1).</summary>
+    static Text Row(GameObject panel, string name, Localization.Word word, float y, out Text left, out Text right)
     {
         Kit.Label(panel, name + " Label", word, 1400, y + 30);
-        left = Kit.Button(panel, name + " Left", () => change(-1), 1250, y, "<").transform.Find("Text").GetComponent<Text>();
-        right = Kit.Button(panel, name + " Right", () => change(1), 1550, y, ">").transform.Find("Text").GetComponent<Text>();
+        left = Kit.Button(panel, name + " Left", 1250, y, "<").transform.Find("Text").GetComponent<Text>();
+        right = Kit.Button(panel, name + " Right", 1550, y, ">").transform.Find("Text").GetComponent<Text>();
         return Kit.Text(panel, name + " Name", "", 1400, y);
     }
 
@@ -364,7 +358,6 @@ public static class Scenes
         GameObject bounds = Kit.Root("Screen Boundaries");
         ScreenBoundaries sb = bounds.AddComponent<ScreenBoundaries>();
         PhysicsMaterial2D material = new PhysicsMaterial2D();
-        material.name = "Boundaries";
         material.bounciness = 2;
         Transform[] walls = new Transform[3];
         string[] wallNames = { "Top", "Left", "Right" };

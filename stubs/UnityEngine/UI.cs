@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent), UnityEngine.EventSystems (UIBehaviour,
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent<T0>), UnityEngine.EventSystems (UIBehaviour,
 // EventSystem) and UnityEngine.UI (Graphic, Text, Image, Selectable, Button, Toggle, Slider, InputField).
 // The widgets hold their values and raise their events; nothing is drawn.
 using System;
@@ -14,22 +14,10 @@ namespace UnityEngine.Events
 
     /// <summary>Listeners added at run time; a clone gets none, as in Unity.</summary>
     [Serializable]
-    public class UnityEvent
-    {
-        [NonSerialized] readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
-    }
-
-    [Serializable]
     public class UnityEvent<T0>
     {
         [NonSerialized] readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }
@@ -46,7 +34,6 @@ namespace UnityEngine.EventSystems
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
 
-        public bool IsPointerOverGameObject() { return StandIn.PointerOverUI; }
         public bool IsPointerOverGameObject(int pointerId) { return StandIn.PointerOverUI; }
     }
 }
@@ -68,20 +55,14 @@ namespace UnityEngine.UI
         public virtual string text { get { return value; } set { this.value = value ?? ""; } }
     }
 
-    public class Image : MaskableGraphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : MaskableGraphic { }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable
-    {
-        public UnityEvent onClick { get; set; } = new UnityEvent();
-    }
+    public class Button : Selectable { }
 
     public class Toggle : Selectable
     {

@@ -13,14 +13,14 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public static ProCamera2D Instance { get; private set; }
 
         /// <summary>
-        /// A followed transform. Its weight eases from 0 to 1 when added and back to 0 when removed.
+        /// A followed transform. The scripts always pass a duration of 0, so nothing eases: a target counts fully
+        /// from when it is added until it is removed.
         /// </summary>
         class Target
         {
             public Transform transform;
             public float influenceH, influenceV;
             public Vector2 offset;
-            public float weight, goal, rate;
         }
 
         readonly List<Target> targets = new List<Target>();
@@ -49,23 +49,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             target.influenceH = targetInfluenceH;
             target.influenceV = targetInfluenceV;
             target.offset = targetOffset;
-            Fade(target, 1f, duration);
         }
 
-        /// <summary>
-        /// The target leaves the list once its weight has eased to 0, at once for a duration of 0.
-        /// </summary>
         public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
         {
-            Target target = targets.Find(t => t.transform == targetTransform);
-            if (target != null) Fade(target, 0f, duration);
-        }
-
-        void Fade(Target target, float goal, float duration)
-        {
-            target.goal = goal;
-            target.rate = duration > 0 ? 1f / duration : 0f;
-            if (duration <= 0) target.weight = goal;
+            targets.RemoveAll(t => t.transform == targetTransform);
         }
 
         void LateUpdate()
@@ -75,18 +63,15 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             for (int i = targets.Count - 1; i >= 0; i--)
             {
                 Target target = targets[i];
-                target.weight = Mathf.MoveTowards(target.weight, target.goal, target.rate * Time.deltaTime);
-                // Destroyed transforms and faded-out targets are dropped.
-                if (!target.transform || (target.goal == 0 && target.weight == 0))
+                // Destroyed transforms are dropped.
+                if (!target.transform)
                 {
                     targets.RemoveAt(i);
                     continue;
                 }
                 Vector2 point = (Vector2)target.transform.position + target.offset;
-                float h = target.influenceH * target.weight;
-                float v = target.influenceV * target.weight;
-                sum += new Vector2(point.x * h, point.y * v);
-                weights += new Vector2(h, v);
+                sum += new Vector2(point.x * target.influenceH, point.y * target.influenceV);
+                weights += new Vector2(target.influenceH, target.influenceV);
             }
 
             // Centred without the shake's offset, which is then put back, so both work together in

@@ -33,11 +33,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void Shake(int presetIndex)
         {
-            if (presetIndex < 0 || presetIndex >= presetStrengths.Length)
-            {
-                Debug.LogWarning("ProCamera2DShake: no shake preset " + presetIndex);
-                return;
-            }
             strength = presetStrengths[presetIndex];
             timeLeft = duration;
         }

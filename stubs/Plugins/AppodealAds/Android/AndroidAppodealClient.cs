@@ -9,7 +9,6 @@ namespace AppodealAds.Unity.Android
 {
     public class AndroidAppodealClient : IAppodealAdsClient
     {
-        public string appKey { get; private set; }
         /// <summary>
         /// Every ad type initialised so far, as one mask.
         /// </summary>
@@ -20,13 +19,10 @@ namespace AppodealAds.Unity.Android
         /// Every show request, in order, whether it could be shown or not.
         /// </summary>
         public readonly List<int> shownAds = new List<int>();
-        public readonly List<int> hiddenAds = new List<int>();
         public INonSkippableVideoAdListener nonSkippableVideoCallbacks { get; private set; }
-        public int resumeCount { get; private set; }
 
         public void initialize(string appKey, int adTypes)
         {
-            this.appKey = appKey;
             initializedTypes |= adTypes;
         }
 
@@ -43,29 +39,28 @@ namespace AppodealAds.Unity.Android
         /// <summary>
         /// Only a type that was initialised can be shown; the top banner then stays up until hidden.
         /// </summary>
-        public bool show(int adTypes)
+        public void show(int adTypes)
         {
             shownAds.Add(adTypes);
-            bool canShow = (initializedTypes & adTypes) != 0;
-            if (canShow && (adTypes & Appodeal.BANNER_TOP) != 0)
+            if ((initializedTypes & adTypes & Appodeal.BANNER_TOP) != 0)
             {
                 isBannerShown = true;
             }
-            return canShow;
         }
 
         public void hide(int adTypes)
         {
-            hiddenAds.Add(adTypes);
             if ((adTypes & Appodeal.BANNER_TOP) != 0)
             {
                 isBannerShown = false;
             }
         }
 
+        /// <summary>
+        /// Nothing to resume: no ad plays.
+        /// </summary>
         public void onResume()
         {
-            resumeCount++;
         }
     }
 }

@@ -37,9 +37,9 @@ namespace AppodealAds.Unity.Api
             client.setNonSkippableVideoCallbacks(listener);
         }
 
-        public static bool show(int adTypes)
+        public static void show(int adTypes)
         {
-            return client.show(adTypes);
+            client.show(adTypes);
         }
 
         public static void hide(int adTypes)

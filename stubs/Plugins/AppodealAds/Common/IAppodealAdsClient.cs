@@ -7,7 +7,7 @@ namespace AppodealAds.Unity.Common
         void initialize(string appKey, int adTypes);
         void setTesting(bool test);
         void setNonSkippableVideoCallbacks(INonSkippableVideoAdListener listener);
-        bool show(int adTypes);
+        void show(int adTypes);
         void hide(int adTypes);
         void onResume();
     }
