@@ -72,7 +72,6 @@ public static class Prefabs
         BulletHole = Kit.Child(Holder, "Bullet Hole");
         Kit.Sprite(BulletHole, "Bullet Hole", 0.1f, 0.1f, -40);
         Boundaries = new PhysicsMaterial2D();
-        Boundaries.name = "Boundaries";
         Boundaries.bounciness = 2;
 
         Character = BuildCharacter();

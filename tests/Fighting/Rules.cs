@@ -102,8 +102,7 @@ public partial class FightTests
             ManagerSettings.itemDropOnDefeatChance = ManagerSettings.weaponShootsWithoutOwnerChance = chance;
             Character me = World.Player;
             Item[] guns = { me.backArm.item, me.frontArm.item };
-            Limb head = me.gem.parent.GetComponent<Limb>();
-            head.Damage(head.transform.position, head.health);
+            BreakGem(me);
             Assert.Equal(chance == 0, guns.All(gun => gun.character == me));
             Assert.False(UITutorial.hasLostWeapons);
             me.DropItems();
