@@ -16,12 +16,11 @@ namespace UnityEngine
         [NonSerialized] internal List<AudioClip> oneShots = new List<AudioClip>();
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
 
-        /// <summary>Playing from Play until Stop (there is no playback that could end).</summary>
+        /// <summary>Playing from Play on (there is no playback that could end).</summary>
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -30,11 +29,8 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void Stop() { isPlaying = false; }
-
         /// <summary>Records the clip (read through StandIn.OneShots); clip and isPlaying are untouched.</summary>
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null) { Debug.LogWarning("PlayOneShot was called with a null AudioClip."); return; }
             if (Playable()) oneShots.Add(clip);

@@ -21,33 +21,19 @@ namespace UnityEngine
         { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(GameObject) };
 
         /// <summary>
-        /// Clones an asset, or the whole hierarchy of a GameObject or component, and returns the clone of
-        /// the original. The clone's scripts get Awake and OnEnable if it is active in the hierarchy.
+        /// Clones the whole hierarchy of a GameObject or component and returns the clone of the
+        /// original. The clone's scripts get Awake and OnEnable if it is active in the hierarchy.
         /// </summary>
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject source = original as GameObject ?? (original as Component)?.go;
-            if (source == null)
-            {
-                Object copy = (Object)Create(original.GetType());
-                map[original] = copy;
-                CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = Build(source, map, pairs);
             root.name = source.name + "(Clone)";
             Transform rt = root.transform, st = source.transform;
-            if (parent)
-            {
-                rt.SetParentRaw(parent);
-                if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
-                else if (worldStays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
+            if (parent) rt.SetParentRaw(parent);
             else
             {
                 rt.localPosition = position ?? st.position;

@@ -10,42 +10,28 @@ namespace UnityEngine
     /// <summary>Frame timing: deltaTime is the frame time times timeScale, unscaledDeltaTime the frame time.</summary>
     public static class Time
     {
-        static float scale = 1f;
         internal static double timeD, unscaledTimeD;
 
         public static float deltaTime { get; private set; } = StandIn.FrameTime;
         public static float unscaledDeltaTime { get; private set; } = StandIn.FrameTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledTimeD; } }
-
-        public static float timeScale
-        {
-            get { return scale; }
-            set
-            {
-                if (value < 0 || value > 100) { Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100."); return; }
-                scale = value;
-            }
-        }
+        public static float timeScale { get; set; } = 1f;
 
         internal static void BeginFrame()
         {
             frameCount++;
             unscaledDeltaTime = StandIn.FrameTime;
-            deltaTime = StandIn.FrameTime * scale;
+            deltaTime = StandIn.FrameTime * timeScale;
             timeD += deltaTime;
             unscaledTimeD += unscaledDeltaTime;
         }
 
         internal static void Reset()
         {
-            scale = 1f;
+            timeScale = 1f;
             timeD = unscaledTimeD = 0;
             frameCount = 0;
             deltaTime = unscaledDeltaTime = StandIn.FrameTime;
-            fixedDeltaTime = 0.02f;
         }
     }
 
@@ -77,19 +63,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The keys the stand-in knows, with Unity's values.</summary>
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-    }
+    /// <summary>The keys the scripts read, with Unity's values.</summary>
+    public enum KeyCode { U = 117 }
 
     /// <summary>Logging to standard error; isDebugBuild is set through StandIn.DebugBuild.</summary>
     public static class Debug
     {
         public static bool isDebugBuild { get; internal set; }
-        public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
@@ -97,7 +77,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; internal set; } = 1920;
-        public static int height { get; internal set; } = 1080;
+        public static int height { get; } = 1080;
     }
 
     public static class Application
@@ -150,14 +130,8 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown
-    }
+    /// <summary>The languages the scripts tell apart (by name), with Unity's values; any other is Unknown.</summary>
+    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 
     /// <summary>A bit mask of layers; the layer names are those of the game's project settings.</summary>
     public struct LayerMask
@@ -170,11 +144,6 @@ namespace UnityEngine
                 "Inactive Limb", "Item", "Inactive Item", "Projectile", "Missed Projectile", "Garbage", "Arena" };
             Array.Copy(used, names, used.Length);
         }
-
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int bits) { return new LayerMask { value = bits }; }
 
         public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
     }

@@ -18,12 +18,6 @@ namespace UnityEngine
         internal bool awoken, started, enabledState, pendingStart;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        /// <summary>Runs the routine at once up to its first yield; null on an inactive object.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return StartCoroutineNamed(routine, null);
-        }
-
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
         /// <summary>Starts the IEnumerator method of that name (private too), with the argument if it takes one.</summary>
@@ -36,11 +30,11 @@ namespace UnityEngine
                 return null;
             }
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-            IEnumerator routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
-            return StartCoroutineNamed(routine, methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null));
         }
 
-        Coroutine StartCoroutineNamed(IEnumerator routine, string methodName)
+        /// <summary>Runs the routine at once up to its first yield; null on an inactive object.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (destroyed || go == null || !go.activeInHierarchy)
@@ -48,23 +42,11 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(this, routine, methodName);
+            Coroutine co = new Coroutine(this, routine);
             coroutines.Add(co);
             Engine.coroutines.Add(co);
             Engine.Step(co);
             return co;
-        }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray()) if (co.routine == routine) co.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray()) if (co.methodName == methodName) co.Stop();
         }
 
         public void StopAllCoroutines()
@@ -75,7 +57,7 @@ namespace UnityEngine
 
     public class YieldInstruction { }
 
-    /// <summary>Waits the given seconds of scaled time (Time.time).</summary>
+    /// <summary>Waits the given seconds of scaled time.</summary>
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -89,31 +71,24 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { waitTime = time; }
     }
 
-    /// <summary>A running coroutine: a stack of nested routines and what the top one waits for.</summary>
+    /// <summary>A running coroutine: its routine and the time it waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string methodName;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int waitFrame;
         internal double resumeTime = -1, resumeRealtime = -1;
-        internal Coroutine waitCoroutine;
-        internal AsyncOperation waitOperation;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            this.methodName = methodName;
-            stack.Push(routine);
         }
 
         internal void Stop()
         {
             done = true;
-            stack.Clear();
             owner.coroutines.Remove(this);
         }
 
@@ -121,17 +96,12 @@ namespace UnityEngine
         internal bool Ready()
         {
             if (done || Time.frameCount <= waitFrame) return false;
-            if (waitCoroutine != null && !waitCoroutine.done) return false;
-            if (waitOperation != null && !waitOperation.isDone) return false;
             if (resumeTime >= 0 && Time.timeD + 1e-6 < resumeTime) return false;
             if (resumeRealtime >= 0 && Time.unscaledTimeD + 1e-6 < resumeRealtime) return false;
             return true;
         }
     }
 
-    /// <summary>Returned by SceneManager.LoadSceneAsync; done once the scene is loaded at the end of a frame.</summary>
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-    }
+    /// <summary>Returned by SceneManager.LoadSceneAsync (the scene loads at the end of the frame).</summary>
+    public class AsyncOperation : YieldInstruction { }
 }

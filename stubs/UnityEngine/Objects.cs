@@ -47,15 +47,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public static T Instantiate<T>(T original) where T : Object
-        { return (T)Cloner.Clone(original, null, false, null, null); }
+        { return (T)Cloner.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        { return (T)Cloner.Clone(original, null, false, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        { return (T)Cloner.Clone(original, parent, false, position, rotation); }
+        { return (T)Cloner.Clone(original, null, position, rotation); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object
-        { return (T)Cloner.Clone(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        { return (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
+        { return (T)Cloner.Clone(original, parent, null, null); }
 
         /// <summary>Destroys the object at the end of the frame (a GameObject with its children).</summary>
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
@@ -85,16 +81,11 @@ namespace UnityEngine
         internal bool activeFlag = true, keep;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Engine.Attach(this, transform);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get; }
@@ -136,30 +127,16 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
-            if (includeInactive || activeInHierarchy) Collect(this, includeInactive, list, false);
+            if (includeInactive || activeInHierarchy) Collect(this, includeInactive, list);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            if (includeInactive || activeInHierarchy) Collect(this, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : default(T);
-        }
 
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> list, bool firstOnly)
+        static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !g.activeFlag) return;
             foreach (Component c in g.components)
-            {
-                if (c.destroyed || !(c is T t)) continue;
-                list.Add(t);
-                if (firstOnly) return;
-            }
-            foreach (Transform child in g.transform.children)
-            {
-                Collect(child.go, includeInactive, list, firstOnly);
-                if (firstOnly && list.Count > 0) return;
-            }
+                if (!c.destroyed && c is T t) list.Add(t);
+            foreach (Transform child in g.transform.children) Collect(child.go, includeInactive, list);
         }
 
         /// <summary>This object or the nearest ancestor with a T (active objects only unless asked).</summary>
@@ -174,21 +151,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
         /// <summary>Adds a component; on an active object it gets Awake and OnEnable at once.</summary>
-        public Component AddComponent(Type componentType)
+        public T AddComponent<T>() where T : Component
         {
-            if (destroyed) throw new InvalidOperationException("The GameObject '" + name + "' has been destroyed.");
-            if (!typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract || componentType == typeof(Transform))
-            {
-                Debug.LogError("AddComponent: cannot add a component of type " + componentType.Name);
-                return null;
-            }
-            Component c = (Component)Activator.CreateInstance(componentType, true);
+            T c = (T)Activator.CreateInstance(typeof(T), true);
             Engine.Attach(this, c);
             Cloner.FillNulls(c);
-            c.OnAdded();
             if (c is MonoBehaviour mb && activeInHierarchy) Engine.AwakeAndEnable(mb);
             return c;
         }
@@ -219,16 +187,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>(bool includeInactive = false) { return go.GetComponentInParent<T>(includeInactive); }
 
         [Obsolete("Property rigidbody has been deprecated. Use GetComponent<Rigidbody2D>() instead.", true)]
         public Component rigidbody { get { throw new NotSupportedException("rigidbody property has been deprecated"); } }
         [Obsolete("Property collider has been deprecated. Use GetComponent<Collider2D>() instead.", true)]
         public Component collider { get { throw new NotSupportedException("collider property has been deprecated"); } }
-
-        /// <summary>Called once when AddComponent (not Instantiate) creates the component.</summary>
-        internal virtual void OnAdded() { }
     }
 
     /// <summary>A component that can be enabled and disabled (OnEnable/OnDisable for scripts).</summary>

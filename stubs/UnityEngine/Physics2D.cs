@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
-    public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
+    public enum CollisionDetectionMode2D { Discrete = 0 }
 
     /// <summary>A body that holds its velocity and settings; it does not move by itself.</summary>
     public sealed class Rigidbody2D : Component
@@ -52,16 +52,12 @@ namespace UnityEngine
 
     public sealed class PhysicsMaterial2D : Object
     {
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
         public float bounciness { get; set; }
-        public float friction { get; set; } = 0.4f;
     }
 
     /// <summary>A collider; its bounds are a point at the transform unless a shape says otherwise.</summary>
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
@@ -93,7 +89,6 @@ namespace UnityEngine
 
     public class AnchoredJoint2D : Joint2D
     {
-        public Vector2 anchor { get; set; }
         public Vector2 connectedAnchor { get; set; }
     }
 
@@ -123,18 +118,12 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider; }
     }
 
     public static class Physics2D
@@ -158,36 +147,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The nearest enabled, active collider in the mask whose bounds the ray (x, y) meets within the
-        /// distance; a direction along z (zero in 2D) tests the origin point. Ties go to the older collider.
+        /// A ray along z (the scripts' only kind; its 2D direction is zero): the oldest enabled, active
+        /// collider in the mask whose bounds hold the origin point, hit at that point.
         /// </summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            Vector2 dir = direction == Vector2.zero ? Vector2.zero : direction.normalized;
-            RaycastHit2D best = new RaycastHit2D();
-            float bestT = float.PositiveInfinity;
             foreach (Object o in Engine.FindLive(typeof(Collider2D), false))
             {
                 Collider2D c = (Collider2D)o;
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
-                float near = 0f, far = distance;
-                if (!Slab(origin.x, dir.x, b.min.x, b.max.x, ref near, ref far) || !Slab(origin.y, dir.y, b.min.y, b.max.y, ref near, ref far)) continue;
-                if (near >= bestT) continue;
-                bestT = near;
-                best = new RaycastHit2D { collider = c, point = origin + dir * near, distance = near };
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && b.Contains(new Vector3(origin.x, origin.y, b.center.z)))
+                    return new RaycastHit2D { collider = c, point = origin };
             }
-            return best;
-        }
-
-        // Narrows [near, far] to where the ray is inside the slab lo..hi of one axis.
-        static bool Slab(float o, float d, float lo, float hi, ref float near, ref float far)
-        {
-            if (d == 0f) return o >= lo && o <= hi;
-            float t1 = (lo - o) / d, t2 = (hi - o) / d;
-            near = Math.Max(near, Math.Min(t1, t2));
-            far = Math.Min(far, Math.Max(t1, t2));
-            return near <= far;
+            return new RaycastHit2D();
         }
     }
 }

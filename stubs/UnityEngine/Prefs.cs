@@ -62,9 +62,7 @@ namespace UnityEngine
         {
             string dir = Path.GetDirectoryName(Path.GetFullPath(path));
             Directory.CreateDirectory(dir);
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, JsonSerializer.Serialize(Data, options));
-            File.Move(temp, path, true);
+            File.WriteAllText(path, JsonSerializer.Serialize(Data, options));
         }
 
         // A key holds one value type at a time, as in Unity.
@@ -98,6 +96,5 @@ namespace UnityEngine
         }
 
         public static void DeleteKey(string key) { Remove(key); }
-        public static void DeleteAll() { store = new Store(); }
     }
 }

@@ -24,12 +24,6 @@ namespace UnityEngine
             }
         }
 
-        // A camera that was never moved looks from z = -10, like a new scene's camera.
-        internal override void OnAdded()
-        {
-            if (transform.localPosition == Vector3.zero && transform.parent == null) transform.localPosition = new Vector3(0, 0, -10);
-        }
-
         float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -58,7 +52,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
         public bool flipY { get; set; }
 
         /// <summary>The sprite's bounds scaled by the lossy scale, at the transform's position.</summary>
@@ -79,7 +72,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         internal Bounds spriteBounds;
-        Sprite() { }
         internal Sprite(Bounds bounds) { spriteBounds = bounds; }
         public Bounds bounds { get { return spriteBounds; } }
     }

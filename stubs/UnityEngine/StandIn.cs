@@ -2,7 +2,6 @@
 // loop, scene builders, input, contacts, reset between tests); Engine is the core behind it and behind
 // the Unity-side classes (lifecycle messages, coroutines, destroys, scene loads).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.EventSystems;
@@ -80,7 +79,7 @@ namespace UnityEngine
             {
                 collider = other, otherCollider = self, rigidbody = other.attachedRigidbody,
                 transform = other.transform, gameObject = other.gameObject,
-                contacts = new[] { new ContactPoint2D { point = point, collider = other, otherCollider = self } }
+                contacts = new[] { new ContactPoint2D { point = point } }
             };
             Engine.SendToObject(self.gameObject, "OnCollisionEnter2D", collision);
             if (body && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, "OnCollisionEnter2D", collision);
@@ -92,10 +91,8 @@ namespace UnityEngine
         public static SystemLanguage SystemLanguage { get { return Application.systemLanguage; } set { Application.systemLanguage = value; } }
 
         public static void SendApplicationPause(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
-        public static void SendApplicationFocus(bool focused) { Engine.SendToAll("OnApplicationFocus", focused); }
 
         public static int ScreenWidth { set { Screen.width = value; } }
-        public static int ScreenHeight { set { Screen.height = value; } }
 
         /// <summary>A blank sprite whose bounds are centred on 0 with the given size.</summary>
         public static Sprite CreateSprite(string name, float width = 1, float height = 1)
@@ -119,7 +116,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Action> scenes = new List<Action>();
-        internal static readonly Queue<KeyValuePair<int, AsyncOperation>> loads = new Queue<KeyValuePair<int, AsyncOperation>>();
+        internal static readonly Queue<int> loads = new Queue<int>();
         static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<(Type, string, int, Type), MethodInfo> methods = new Dictionary<(Type, string, int, Type), MethodInfo>();
@@ -136,11 +133,7 @@ namespace UnityEngine
                 if (!co.done && !co.owner.destroyed && co.owner.go.activeInHierarchy && co.Ready()) Step(co);
             Broadcast("LateUpdate");
             ProcessDestroys();
-            for (int n = loads.Count; n > 0; n--)
-            {
-                KeyValuePair<int, AsyncOperation> load = loads.Dequeue();
-                Load(load.Key, load.Value);
-            }
+            for (int n = loads.Count; n > 0; n--) Load(loads.Dequeue());
             Input.EndFrame();
             coroutines.RemoveAll(c => c.done);
             if (dirty)
@@ -192,8 +185,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object result = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, parameterCounts[m] == 0 ? null : args, null);
-                if (result is IEnumerator routine && !mb.destroyed && mb.go.activeInHierarchy) mb.StartCoroutine(routine);
+                m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, parameterCounts[m] == 0 ? null : args, null);
             }
             catch (Exception e)
             {
@@ -277,11 +269,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) return;
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                 mb.StopAllCoroutines();
-                if (mb.enabledState)
-                {
-                    mb.enabledState = false;
-                    Send(mb, "OnDisable");
-                }
+                SendOnDisable(mb);
             }
             foreach (Transform child in go.transform.children.ToArray())
                 if (child.go.activeFlag && !go.activeInHierarchy) Deactivate(child.go);
@@ -291,67 +279,35 @@ namespace UnityEngine
         {
             if (mb.destroyed || mb.go == null || !mb.awoken || !mb.go.activeInHierarchy) return;
             if (mb.enabledFlag) AwakeAndEnable(mb);
-            else if (mb.enabledState)
-            {
-                mb.enabledState = false;
-                Send(mb, "OnDisable");
-            }
+            else SendOnDisable(mb);
         }
 
-        /// <summary>Runs the coroutine until it yields something to wait for, or ends.</summary>
+        // OnDisable, if OnEnable was the last of the two the script got.
+        static void SendOnDisable(MonoBehaviour mb)
+        {
+            if (!mb.enabledState) return;
+            mb.enabledState = false;
+            Send(mb, "OnDisable");
+        }
+
+        /// <summary>Runs the coroutine up to its next yield (null, WaitForSeconds, WaitForSecondsRealtime), or its end.</summary>
         internal static void Step(Coroutine co)
         {
-            while (!co.done)
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e)
             {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    Report(co.owner.GetType().Name, RoutineName(top), e);
-                    Finish(co);
-                    return;
-                }
-                if (co.done) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) { Finish(co); return; }
-                    continue;
-                }
-                object y = top.Current;
-                co.waitFrame = Time.frameCount;
-                co.resumeTime = co.resumeRealtime = -1;
-                co.waitCoroutine = null;
-                co.waitOperation = null;
-                if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-                if (y is Coroutine other && other.done) continue;
-                if (y is WaitForSeconds w) co.resumeTime = Time.timeD + w.seconds;
-                else if (y is WaitForSecondsRealtime r) co.resumeRealtime = Time.unscaledTimeD + r.waitTime;
-                else if (y is Coroutine c) co.waitCoroutine = c;
-                else if (y is AsyncOperation op) co.waitOperation = op;
+                Report(co.owner.GetType().Name, co.routine.GetType().Name, e);
+                co.Stop();
                 return;
             }
-        }
-
-        // Ends the coroutine and resumes at once those that waited for it.
-        static void Finish(Coroutine co)
-        {
-            co.Stop();
-            foreach (Coroutine waiter in coroutines.ToArray())
-            {
-                if (waiter.done || waiter.waitCoroutine != co || waiter.owner.destroyed || !waiter.owner.go.activeInHierarchy) continue;
-                waiter.waitCoroutine = null;
-                Step(waiter);
-            }
-        }
-
-        // "<FadeDelay>d__12" -> "FadeDelay"
-        static string RoutineName(IEnumerator routine)
-        {
-            string n = routine.GetType().Name;
-            int close = n.IndexOf('>');
-            return n.StartsWith("<") && close > 1 ? n.Substring(1, close - 1) : n;
+            if (co.done) return;
+            if (!more) { co.Stop(); return; }
+            object y = co.routine.Current;
+            co.waitFrame = Time.frameCount;
+            co.resumeTime = co.resumeRealtime = -1;
+            if (y is WaitForSeconds w) co.resumeTime = Time.timeD + w.seconds;
+            else if (y is WaitForSecondsRealtime r) co.resumeRealtime = Time.unscaledTimeD + r.waitTime;
         }
 
         internal static void QueueDestroy(Object o)
@@ -391,7 +347,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in scripts)
                 {
                     mb.StopAllCoroutines();
-                    if (mb.enabledState) { mb.enabledState = false; Send(mb, "OnDisable"); }
+                    SendOnDisable(mb);
                 }
                 foreach (MonoBehaviour mb in scripts) if (mb.awoken && !mb.destroyed) Send(mb, "OnDestroy");
                 if (go.destroyed) return;
@@ -402,16 +358,12 @@ namespace UnityEngine
                     Kill(g);
                 }
             }
-            else if (o is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
             else if (o is Component component)
             {
                 if (component is MonoBehaviour mb)
                 {
                     mb.StopAllCoroutines();
-                    if (mb.enabledState) { mb.enabledState = false; Send(mb, "OnDisable"); }
+                    SendOnDisable(mb);
                     if (mb.awoken && !mb.destroyed) Send(mb, "OnDestroy");
                 }
                 component.go?.components.Remove(component);
@@ -460,19 +412,13 @@ namespace UnityEngine
             return roots;
         }
 
-        internal static void RequestLoad(int index, AsyncOperation op)
-        {
-            loads.Enqueue(new KeyValuePair<int, AsyncOperation>(index, op));
-        }
-
         /// <summary>Destroys every root not kept, runs the builder, then raises sceneLoaded.</summary>
-        static void Load(int index, AsyncOperation op)
+        static void Load(int index)
         {
             foreach (GameObject root in Roots(false)) DestroyNow(root);
             try { scenes[index](); }
             catch (Exception e) { Report("Scene" + index, "Build", e); }
             SceneManager.RaiseLoaded(new Scene(index));
-            op.isDone = true;
         }
 
         internal static void Reset()
@@ -504,7 +450,6 @@ namespace UnityEngine
             Debug.isDebugBuild = false;
             Application.Reset();
             Screen.width = 1920;
-            Screen.height = 1080;
             PlayerPrefs.Load();
         }
     }

@@ -39,7 +39,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return parentT == null ? localScl : Scale(parentT.lossyScale, localScl); } }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -65,8 +64,6 @@ namespace UnityEngine
 
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         /// <summary>
         /// Re-parents; with worldPositionStays the world position, rotation and scale are kept. The
         /// object gets OnEnable/OnDisable if its active state in the hierarchy changes.
@@ -74,11 +71,6 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
-            if (p != null && p.IsChildOf(this))
-            {
-                Debug.LogError("Cannot make " + name + " a child of itself or of its own child.");
-                return;
-            }
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
             bool wasActive = go.activeInHierarchy, wasKept = root.go.keep;
@@ -104,28 +96,13 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentT) if (ReferenceEquals(t, other)) return true;
-            return false;
-        }
-
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
 
-        /// <summary>A direct child by name (inactive ones too); "a/b" walks down a path.</summary>
+        /// <summary>A direct child by name (inactive ones too).</summary>
         public Transform Find(string n)
         {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
+            foreach (Transform c in children) if (c.name == n) return c;
+            return null;
         }
 
         /// <summary>Turns the forward axis at the point; nothing happens when it is this position.</summary>

@@ -62,7 +62,7 @@ public class HelperTests
     public void Janitor_WaitsForAnIdleLooseBody()
     {
         World.Play();
-        Rigidbody2D loose = FastBody(Vector2.right).attachedRigidbody;
+        Rigidbody2D loose = FastBody(new Vector2(1, 0)).attachedRigidbody;
         loose.gameObject.AddComponent<SpriteRenderer>();
         loose.gameObject.AddComponent<Janitor>();
         Rigidbody2D held = FastBody(Vector2.zero).attachedRigidbody;
@@ -72,7 +72,7 @@ public class HelperTests
         World.Run(1.5f);
         loose.velocity = Vector2.zero;
         World.Run(0.6f);
-        loose.velocity = Vector2.right;
+        loose.velocity = new Vector2(1, 0);
         StandIn.Frame();
         loose.velocity = Vector2.zero;
         World.Run(0.6f);

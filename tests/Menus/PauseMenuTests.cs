@@ -167,7 +167,7 @@ public class PauseMenuTests
     {
         foreach ((SystemLanguage system, string saved, string expected) in new[]
         {
-            (SystemLanguage.German, null, "English"), (SystemLanguage.Russian, null, "Russian"),
+            (SystemLanguage.Unknown, null, "English"), (SystemLanguage.Russian, null, "Russian"),
             (SystemLanguage.English, "Russian", "Russian"), (SystemLanguage.Russian, "French", "English"),
         })
         {

@@ -14,11 +14,7 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size
-        {
-            get => extents * 2f;
-            set => extents = value * 0.5f;
-        }
+        public Vector3 size => extents * 2f;
 
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
@@ -38,21 +34,6 @@ namespace UnityEngine
             return new Vector3(Math.Clamp(point.x, lo.x, hi.x), Math.Clamp(point.y, lo.y, hi.y),
                 Math.Clamp(point.z, lo.z, hi.z));
         }
-
-        /// <summary>Grows the box to include the point.</summary>
-        public void Encapsulate(Vector3 point) => SetMinMax(Min(min, point), Max(max, point));
-
-        /// <summary>Grows the box to include the other box.</summary>
-        public void Encapsulate(Bounds other) => SetMinMax(Min(min, other.min), Max(max, other.max));
-
-        void SetMinMax(Vector3 lo, Vector3 hi)
-        {
-            extents = (hi - lo) * 0.5f;
-            center = lo + extents;
-        }
-
-        static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-        static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 
         public override string ToString() => $"Center: {center}, Extents: {extents}";
     }

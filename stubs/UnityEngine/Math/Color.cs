@@ -16,15 +16,12 @@ namespace UnityEngine
 
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
-        public static Color blue => new Color(0f, 0f, 1f);
         public static Color white => new Color(1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color grey => gray;
         public static Color cyan => new Color(0f, 1f, 1f);
         // Unity's yellow is not pure: (1, 235/255, 4/255).
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
-        public static Color magenta => new Color(1f, 0f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         /// <summary>Linear interpolation with t clamped to [0, 1].</summary>
@@ -33,15 +30,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        // Unity compares colours as 4D points: equal when closer than 1e-5.
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-        }
-
-        public static bool operator !=(Color x, Color y) => !(x == y);
 
         public bool Equals(Color o) => r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
         public override bool Equals(object other) => other is Color c && Equals(c);

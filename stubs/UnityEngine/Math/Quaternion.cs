@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public struct Quaternion : IEquatable<Quaternion>
     {
-        // Unity's tolerance for == and Angle.
+        // Unity's tolerance for ==.
         const float kEpsilon = 1e-6f;
 
         public float x;
@@ -117,13 +117,6 @@ namespace UnityEngine
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        /// <summary>The angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
 
         /// <summary>Rotation b followed by rotation a.</summary>
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        public static Vector2 up => new Vector2(0f, 1f);
-        public static Vector2 down => new Vector2(0f, -1f);
-        public static Vector2 left => new Vector2(-1f, 0f);
-        public static Vector2 right => new Vector2(1f, 0f);
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
@@ -36,8 +32,6 @@ namespace UnityEngine
             this = m > kEpsilon ? this / m : zero;
         }
 
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         /// <summary>Linear interpolation with t clamped to [0, 1].</summary>
@@ -47,16 +41,6 @@ namespace UnityEngine
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
 
-        /// <summary>Moves current towards target by at most maxDistanceDelta, never overshooting.</summary>
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 to = target - current;
-            float sqr = to.sqrMagnitude;
-            if (sqr == 0f || (maxDistanceDelta >= 0f && sqr <= maxDistanceDelta * maxDistanceDelta))
-                return target;
-            return current + to / (float)Math.Sqrt(sqr) * maxDistanceDelta;
-        }
-
         public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
         {
             if (vector.sqrMagnitude > maxLength * maxLength)
@@ -64,21 +48,10 @@ namespace UnityEngine
             return vector;
         }
 
-        /// <summary>The unsigned angle in degrees (0..180) between the two directions.</summary>
-        public static float Angle(Vector2 from, Vector2 to)
-        {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15f)
-                return 0f;
-            float cos = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-            return (float)Math.Acos(cos) * Mathf.Rad2Deg;
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         // Unity's == is approximate: the points are closer than 1e-5.
