@@ -7,7 +7,6 @@ namespace UnityEngine
     /// <summary>An orthographic camera; converts between screen pixels and world units.</summary>
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>

@@ -22,14 +22,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
-        /// <summary>Moves current towards target by at most maxDelta, never overshooting.</summary>
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-                return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-
         // Halves go to the even number, as in Unity (which uses System.Math.Round).
         public static float Round(float f) => (float)Math.Round(f);
     }
