@@ -129,20 +129,12 @@ public static class Commands
     static void Call(string target, string arg)
     {
         (Component component, string member) = Find(target);
-        MethodInfo[] methods = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .Where(m => m.Name == member && m.GetParameters().Length == (arg == null ? 0 : 1)).ToArray();
-        if (methods.Length == 0) throw new ArgumentException("no public method " + target + (arg == null ? "()" : "(arg)"));
-        Exception failure = null;
-        foreach (MethodInfo method in methods)
-        {
-            object[] args;
-            try { args = arg == null ? new object[0] : new[] { Argument(arg, method.GetParameters()[0].ParameterType) }; }
-            catch (Exception e) { failure = e; continue; }
-            try { method.Invoke(component, args); }
-            catch (TargetInvocationException e) { throw new Exception(target + " threw " + e.InnerException.GetType().Name + ": " + e.InnerException.Message, e.InnerException); }
-            return;
-        }
-        throw failure;
+        MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == (arg == null ? 0 : 1));
+        if (method == null) throw new ArgumentException("no public method " + target + (arg == null ? "()" : "(arg)"));
+        object[] args = arg == null ? new object[0] : new[] { Argument(arg, method.GetParameters()[0].ParameterType) };
+        try { method.Invoke(component, args); }
+        catch (TargetInvocationException e) { throw new Exception(target + " threw " + e.InnerException.GetType().Name + ": " + e.InnerException.Message, e.InnerException); }
     }
 
     /// <summary>What the buttons' methods take: an int, or a GameObject by name.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine
         float spin;
         bool asleep;
 
-        public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
         public RigidbodyType2D bodyType { get; set; }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
@@ -41,8 +40,8 @@ namespace UnityEngine
             set { if (value != spin) asleep = false; spin = value; }
         }
 
-        /// <summary>velocity += force / mass on a dynamic body; kinematic and static bodies take no force.</summary>
-        public void AddForce(Vector2 force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass; }
+        /// <summary>velocity += force on a dynamic body (mass 1); kinematic and static bodies take no force.</summary>
+        public void AddForce(Vector2 force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force; }
 
         /// <summary>True after Sleep until WakeUp or a velocity change, and while the body is still.</summary>
         public bool IsSleeping() { return asleep || (linearVelocity == Vector2.zero && spin == 0f); }
