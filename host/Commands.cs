@@ -172,7 +172,7 @@ public static class Commands
         else throw new ArgumentException(target + " is not a Slider, Toggle or InputField");
     }
 
-    /// <summary>"Type.member" to the first active, enabled component of that type and the member name.</summary>
+    /// <summary>"Type.member" to the first active, enabled component of that type (else an inactive one) and the member name.</summary>
     static (Component, string) Find(string target)
     {
         int dot = target.LastIndexOf('.');
@@ -181,7 +181,9 @@ public static class Commands
         Type type = new[] { typeof(ManagerGameplay).Assembly, typeof(GameObject).Assembly }
             .SelectMany(a => a.GetTypes()).FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
         if (type == null) throw new ArgumentException("no component type " + typeName);
-        Component component = Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => !(c is Behaviour b) || b.enabled);
+        // Else one on an inactive object in the scenes, as a button's listener reaches its target.
+        Component component = Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => !(c is Behaviour b) || b.enabled)
+            ?? Resources.FindObjectsOfTypeAll<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && !c.gameObject.activeInHierarchy && c.transform.root != Prefabs.Holder);
         if (component == null) throw new ArgumentException("no active " + typeName);
         return (component, target.Substring(dot + 1));
     }

@@ -206,6 +206,8 @@ public partial class FightTests
         Assert.Equal(0, ManagerData.souls);
         Assert.StartsWith("YOU'VE UNLOCKED", ManagerUserInterface.instance.uiUnlocks.GetComponent<UIUnlocks>().title.text);
         Assert.True(ManagerUserInterface.instance.uiUnlocks.activeSelf);
+        Commands.Execute("call UIPause.Close Unlocks");
+        Assert.False(ManagerUserInterface.instance.uiUnlocks.activeSelf);
 
         StandIn.DebugBuild = false;
         goal = ManagerData.goalItemID;
