@@ -63,7 +63,6 @@ public class Arm : MonoBehaviour
             foreach (Collider2D itemCollider in item.GetComponentsInChildren<Collider2D>(true))
                 foreach (Collider2D characterCollider in character.colliders)
                     Physics2D.IgnoreCollision(itemCollider, characterCollider);
-            if (item.isTwoHanded && this == character.backArm) character.frontArm.GiveItem(null);
         }
         SettleTurns();
     }

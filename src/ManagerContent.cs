@@ -1003,6 +1003,9 @@ public class ManagerContent : MonoBehaviour
         return arenas[randomArenaIndex];
     }
 
+    // One generator for every shuffle: generators made in the same tick would share a seed.
+    static readonly System.Random shuffleRandom = new System.Random();
+
     /// <summary>
     /// Returns a new list holding each input element exactly once, in random order. The input list
     /// is left as it was, and an empty input gives an empty list.
@@ -1012,7 +1015,7 @@ public class ManagerContent : MonoBehaviour
         List<E> randomList = new List<E>();
 
         List<E> tempList = new List<E>(inputList);
-        System.Random r = new System.Random();
+        System.Random r = shuffleRandom;
         int randomIndex = 0;
         while (tempList.Count > 0)
         {

@@ -156,8 +156,8 @@ public class Player : MonoBehaviour {
     void Drag()
     {
 
-        // Provoke AI
-        if (ManagerGameplay.instance.ai && !ManagerGameplay.instance.isTutorial)
+        // Provoke AI once the player touches
+        if (ManagerInput.hasHold && ManagerGameplay.instance.ai && !ManagerGameplay.instance.isTutorial)
             ManagerGameplay.instance.ai.WakeUp();
 
         // Disable ragdoll while dragging

@@ -97,10 +97,11 @@ public class UICustomization : MonoBehaviour
         character.backArm.GiveItem(ManagerContent.instance.items[ManagerData.selectedBackItemIndex].prefab);
         backWeaponName.text = ManagerContent.instance.items[ManagerData.selectedBackItemIndex].localizedName;
 
-        // Choosing a two-handed back weapon forces the front selection back to index 0 so both
-        // hands are not filled at once.
+        // Choosing a two-handed back weapon forces the front selection back to index 0 and drops
+        // the front item, so both hands are not filled at once.
         if(ManagerContent.instance.items[ManagerData.selectedBackItemIndex].isTwoHanded){
             ManagerData.selectedFrontItemIndex = 0;
+            character.frontArm.DropItem();
             frontWeaponName.text = ManagerContent.instance.items[ManagerData.selectedFrontItemIndex].localizedName;
             frontWeaponName.color = frontWeaponArrowLeftButton.color = frontWeaponArrowRightButton.color = inactiveColor;
         }else{

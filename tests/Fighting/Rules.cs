@@ -37,9 +37,6 @@ public partial class FightTests
         back.AimAt(aim);
         Settle(back);
         Assert.True(back.isMyTurn && front.isMyTurn && Shots(back.item).Length == 1);
-        front.GiveItem(Prefab("Minipuffer"));
-        back.GiveItem(Prefab("Boomboster"));
-        Assert.True(back.item.isTwoHanded && !front.item);
         Assert.Equal(0, StandIn.ExceptionCount);
     }
 

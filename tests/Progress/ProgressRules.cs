@@ -135,9 +135,10 @@ public class ProgressRules : World
         UICustomization ui = Room(() => PlayerPrefs.SetInt("Unlocked Boomboster", 1));
         Character character = Object.FindObjectOfType<Character>();
         ui.ChangeFrontWeapon(1);
+        Item front = character.frontArm.item;
         Assert.Equal(new[] { 3 }, Press("BackWeapon", () => ManagerData.selectedBackItemIndex, -1));
         Assert.Equal((0, "Nothing", ui.inactiveColor), (ManagerData.selectedFrontItemIndex, ui.frontWeaponName.text, ui.frontWeaponArrowRightButton.color));
-        Assert.Null(character.frontArm.item);
+        Assert.True(!character.frontArm.item && front && !front.character && !front.transform.parent);
         Assert.Equal(new[] { 0, 0 }, Press("FrontWeapon", () => ManagerData.selectedFrontItemIndex, 1, -1));
         Assert.Equal(new[] { 1, 3, 1 }, Press("BackWeapon", () => ManagerData.selectedBackItemIndex, -1, -1, 1));
         Assert.Equal(Color.white, ui.frontWeaponName.color);
