@@ -73,7 +73,7 @@ public class Disassembler : MonoBehaviour
         // Either side being faster than firmness is enough to break the prop.
         if (speed > firmness || collisionVelocity > firmness)
         {
-            GetComponent<Disassembler>().Break();
+            Break();
         }
     }
 

@@ -283,7 +283,7 @@ public class Limb : MonoBehaviour
         }
 
         // Deactivate sub limbs in case this was a vital limb, but gem is safe
-        foreach (Limb limb in character.transform.transform.GetComponentsInChildren<Limb>())
+        foreach (Limb limb in character.transform.GetComponentsInChildren<Limb>())
         {
             // Any top-level limb chain that does not hold the "Gem" is deactivated. This runs
             // after the re-parenting above, so detached children count as top-level here.
@@ -309,7 +309,7 @@ public class Limb : MonoBehaviour
             }
 
             // Deactivate limbs
-            foreach (Limb limb in character.transform.transform.GetComponentsInChildren<Limb>())
+            foreach (Limb limb in character.transform.GetComponentsInChildren<Limb>())
             {
                 limb.Deactivate();
             }

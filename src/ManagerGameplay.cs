@@ -147,7 +147,7 @@ public class ManagerGameplay : MonoBehaviour
         if (ManagerScene.instance.currentSceneIndex == 1)
         {
             Character customizable = BuildCharacter(true, GameObject.Find("Spawn Point").transform.position);
-            customizable.GetComponent<Character>().isCustomizeable = true;
+            customizable.isCustomizeable = true;
             return;
         }
 
@@ -157,7 +157,7 @@ public class ManagerGameplay : MonoBehaviour
         float spawnHeight = GameObject.Find("Surface").transform.position.y;
 
         //создаём фигуру игрока
-        leftCharacter = BuildCharacter(isDemo ? false : true, new Vector2(-spawnOffset, spawnHeight));
+        leftCharacter = BuildCharacter(!isDemo, new Vector2(-spawnOffset, spawnHeight));
         //создаём фигуру противника
         rightCharacter = BuildCharacter(false, new Vector2(+spawnOffset, spawnHeight));
     }
@@ -169,7 +169,7 @@ public class ManagerGameplay : MonoBehaviour
     Character BuildCharacter(bool isPlayer, Vector2 spawnPosition)
     {
         //создаём экземпляр фигуры игрока из префаба
-        Character character = ((GameObject)Instantiate(ManagerContent.instance.characterPrefab, spawnPosition, Quaternion.identity)).GetComponent<Character>();
+        Character character = Instantiate(ManagerContent.instance.characterPrefab, spawnPosition, Quaternion.identity).GetComponent<Character>();
 
         character.isPlayer = isPlayer;
         //если эта фигура управляется игроком, то даём ей соответствующий компонент

@@ -23,7 +23,7 @@ public class ProjectileHitsSurfaceCollisionEffect :MonoBehaviour {
 		}
 
 		if (graphicsPrefab) {
-			GameObject graphics = Instantiate (graphicsPrefab, collision.transform.position, Quaternion.identity) as GameObject;
+			GameObject graphics = Instantiate (graphicsPrefab, collision.transform.position, Quaternion.identity);
 			graphics.GetComponent<SpriteRenderer> ().color = graphicsColor;
 			graphics.isStatic = true;
 		}
