@@ -16,7 +16,6 @@ public class Disassembler : MonoBehaviour
     [SerializeField] AudioClip[] destructionSounds;
 
     // firmness to trigger breaking
-    Rigidbody2D rigidBody;
     [SerializeField] private float firmness;
     float garbageVelocity = 5;
     float garbageAngularVelocity = 2500;
@@ -33,7 +32,6 @@ public class Disassembler : MonoBehaviour
     void Awake()
     {
         body = GetComponent<Rigidbody2D>();
-        rigidBody = GetComponent<Rigidbody2D>();
         garbage = GetComponentsInChildren<Rigidbody2D>(true);
         garbageColliders = GetComponentsInChildren<Collider2D>(true);
         foreach (Collider2D a in garbageColliders)
@@ -57,7 +55,7 @@ public class Disassembler : MonoBehaviour
     {
         // Speed is sampled in FixedUpdate, so the collision check uses the speed from before the
         // impact.
-        speed = rigidBody.velocity.magnitude;
+        speed = body.velocity.magnitude;
     }
 
     // COLLISION

@@ -1015,11 +1015,10 @@ public class ManagerContent : MonoBehaviour
         List<E> randomList = new List<E>();
 
         List<E> tempList = new List<E>(inputList);
-        System.Random r = shuffleRandom;
         int randomIndex = 0;
         while (tempList.Count > 0)
         {
-            randomIndex = r.Next(0, tempList.Count);
+            randomIndex = shuffleRandom.Next(0, tempList.Count);
             randomList.Add(tempList[randomIndex]);
             // Removing the drawn element means it cannot be drawn twice, and the loop ends after
             // exactly Count draws.

@@ -41,9 +41,8 @@ public class ManagerInput : MonoBehaviour
             {
                 // Starts at z -10 and casts along +z to hit 2D colliders under the point.
                 Vector3 origin = new Vector3(worldPoint.x, worldPoint.y, -10f);
-                Vector3 vector = Vector3.forward;
                 int layermask = 1 << LayerMask.NameToLayer("Limb");
-                RaycastHit2D hit = Physics2D.Raycast(origin, vector, Mathf.Infinity, layermask);
+                RaycastHit2D hit = Physics2D.Raycast(origin, Vector3.forward, Mathf.Infinity, layermask);
                 if (hit.collider)
                 {
                     Limb limb = hit.collider.GetComponent<Limb>();
