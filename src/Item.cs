@@ -145,8 +145,8 @@ public class Item :MonoBehaviour {
 			container.AddComponent<Janitor> ();
 			Collider2D[] containerColliders = container.GetComponentsInChildren<Collider2D> (true);
 			foreach (Collider2D mine in containerColliders) {
-				foreach (Collider2D facility in itemColliders) {
-					Physics2D.IgnoreCollision (mine, facility);
+				foreach (Collider2D itemCollider in itemColliders) {
+					Physics2D.IgnoreCollision (mine, itemCollider);
 				}
 			}
 			SpriteRenderer containerSr = container.GetComponent<SpriteRenderer> ();

@@ -18,16 +18,16 @@ public class Soul : MonoBehaviour {
 	/// Flies to the opponent's gem. It is green and toPlayer is false when the given character is
 	/// the player. Otherwise it is cyan and toPlayer is true.
 	/// </summary>
-	public void SetTargetAndColor (Character wp) {
+	public void SetTargetAndColor (Character character) {
 		var main = ps.main;
-		if (wp.isPlayer) {
+		if (character.isPlayer) {
 			toPlayer = false;
 			main.startColor = Color.green;
 		} else {
 			toPlayer = true;
 			main.startColor = Color.cyan;
 		}
-		target = wp.opponent.gem;
+		target = character.opponent.gem;
 	}
 
 	void Update () {

@@ -80,10 +80,10 @@ public class Tools : MonoBehaviour
     {
         // Cross product of the two direction vectors. It is 0 when the lines are parallel, which
         // makes mu Infinity or NaN.
-        float tmp = (B2.x - B1.x) * (A2.y - A1.y) - (B2.y - B1.y) * (A2.x - A1.x);
+        float crossProduct = (B2.x - B1.x) * (A2.y - A1.y) - (B2.y - B1.y) * (A2.x - A1.x);
         // mu is the position along line B, where 0 is B1 and 1 is B2. Values outside 0 to 1 still
         // return a point, because the lines are treated as infinite, not as segments.
-        float mu = ((A1.x - B1.x) * (A2.y - A1.y) - (A1.y - B1.y) * (A2.x - A1.x)) / tmp;
+        float mu = ((A1.x - B1.x) * (A2.y - A1.y) - (A1.y - B1.y) * (A2.x - A1.x)) / crossProduct;
         return new Vector2(B1.x + (B2.x - B1.x) * mu, B1.y + (B2.y - B1.y) * mu);
     }
 }
