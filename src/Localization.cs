@@ -104,7 +104,7 @@ public class Localization : MonoBehaviour
 	public void Translate()
 	{
 		// Each case follows the same pattern: Russian when the language is exactly "Russian",
-		// English otherwise. A few cases write the test inverted, but they pick the same way.
+		// English otherwise.
 		switch (word)
 		{
 		case Word.Credits:
@@ -140,15 +140,13 @@ public class Localization : MonoBehaviour
 			}
 			break;
 		case Word.Change_language:
-			// The test is inverted here, but "Russian" still gives the Russian text and every
-			// other value gives the English text.
-			if (!(ManagerSettings.language == "Russian"))
+			if (ManagerSettings.language == "Russian")
 			{
-				text.text = "Change Language";
+				text.text = "Сменить язык";
 			}
 			else
 			{
-				text.text = "Сменить язык";
+				text.text = "Change Language";
 			}
 			break;
 		// The label names the action the button will take, so it reads the opposite of the current
@@ -175,14 +173,13 @@ public class Localization : MonoBehaviour
 			}
 			break;
 		case Word.Show_tutorial:
-			// Inverted test again, with the same result as the other cases.
-			if (!(ManagerSettings.language == "Russian"))
+			if (ManagerSettings.language == "Russian")
 			{
-				text.text = "Show Tutorial";
+				text.text = "Пройти обучение";
 			}
 			else
 			{
-				text.text = "Пройти обучение";
+				text.text = "Show Tutorial";
 			}
 			break;
 		case Word.Edit_character:
