@@ -11,7 +11,7 @@ public class ManagerAds : MonoBehaviour, INonSkippableVideoAdListener {
 		string appKey = "YOUR_APPODEAL_APP_KEY";
 		Appodeal.initialize (appKey, 147);
         Appodeal.setNonSkippableVideoCallbacks(this);
-        Appodeal.show(16);
+        Appodeal.show(Appodeal.BANNER_TOP);
 	}
 
     /// <summary>
