@@ -46,8 +46,7 @@ public class Arm : MonoBehaviour
     }
 
     /// <summary>
-    /// The held item goes; a null prefab leaves the hand empty. A two-handed item in the back arm
-    /// empties the front arm.
+    /// The held item goes; a null prefab leaves the hand empty.
     /// </summary>
     public void GiveItem(GameObject prefab)
     {
