@@ -9,7 +9,7 @@ namespace Fighting;
 public partial class FightTests
 {
     [Fact]
-    public void J1_BootAndDemoLoop()
+    public void BootAndDemoLoop()
     {
         World.Start();
         Assert.Matches("scene [234] loaded", Commands.Execute("wait 3"));
@@ -25,7 +25,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J4_PlayerControls()
+    public void PlayerControls()
     {
         Play(() => { Arms("Pulalker", "Minipuffer")(); PlayerPrefs.SetInt("Joystick", 0); });
         Character me = World.Player;
@@ -60,7 +60,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J5_AI()
+    public void AI_WakesAimsAndRams()
     {
         World.Start(() => PlayerPrefs.SetInt("Saw Tutorial", 1));
         World.Run(3);
@@ -87,7 +87,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J6_WeaponsAndThrowables()
+    public void WeaponsAndThrowables()
     {
         Play(Arms("Boomboster", "Nothing"));
         Character me = World.Player;
@@ -123,7 +123,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J7_ProjectileHits()
+    public void ProjectileHits()
     {
         Play(Arms("Kunaidur", "Boomboster"));
         Character me = World.Player, enemy = World.Enemy;
@@ -162,7 +162,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J8_LimbsAndDefeat()
+    public void LimbsAndDefeat()
     {
         Play(() => PlayerPrefs.SetInt("Limbs Health", 2));
         Character enemy = World.Enemy;
@@ -195,7 +195,7 @@ public partial class FightTests
     }
 
     [Fact]
-    public void J16_DevelopmentBuild()
+    public void DevelopmentBuild()
     {
         Play(() => PlayerPrefs.SetString("Language", "English"), true);
         int goal = ManagerData.goalItemID;

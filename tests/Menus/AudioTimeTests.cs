@@ -13,7 +13,7 @@ public class AudioTimeTests : World
     static int Shells() { return Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Pulalker Shell")); }
 
     [Fact]
-    public void J17_SoundAndMusic()
+    public void SoundAndMusic()
     {
         World.Play();
         ManagerAudio audio = ManagerAudio.instance;
@@ -70,7 +70,7 @@ public class AudioTimeTests : World
     }
 
     [Fact]
-    public void J19_SlowMotionAfterGemBreak()
+    public void SlowMotionAfterGemBreak()
     {
         World.Play();
         BreakGem(World.Enemy);

@@ -16,7 +16,7 @@ public class HelperTests : World
     }
 
     [Fact]
-    public void J14_PropBreaksIntoPiecesThatFreeze()
+    public void PropBreaksIntoPiecesThatFreeze()
     {
         World.Play();
         Disassembler crate = Object.FindObjectsOfType<Disassembler>().First(d => d.name == "Crate");
@@ -84,7 +84,7 @@ public class HelperTests : World
     }
 
     [Fact]
-    public void J15_ScreenHelpers()
+    public void ScreenHelpers()
     {
         World.Play(() => PlayerPrefs.SetString("Language", "English"));
         StandIn.ScreenWidth = 2160;
@@ -190,7 +190,7 @@ public class HelperTests : World
     }
 
     [Fact]
-    public void J20_Tools()
+    public void Tools_FindByNameAndIntersect()
     {
         World.Play();
         Transform root = World.Player.transform;

@@ -15,7 +15,7 @@ public class PauseMenuTests : World
     }
 
     [Fact]
-    public void J10_PauseMenu()
+    public void PauseMenu()
     {
         World.Play(() => PlayerPrefs.SetString("Language", "English"));
         UIPause pause = OpenPause();
@@ -59,7 +59,7 @@ public class PauseMenuTests : World
     }
 
     [Fact]
-    public void J12_LabelsInBothLanguages()
+    public void LabelsInBothLanguages()
     {
         World.Play(() => PlayerPrefs.SetString("Language", "English"));
         UIPause pause = OpenPause();

@@ -12,7 +12,7 @@ public class ProgressJobs : World
     internal static bool Shown(string name) { return World.Find<Transform>(name).gameObject.activeInHierarchy; }
 
     [Fact]
-    public void J2_StartPlaying()
+    public void StartPlaying()
     {
         World.Start(() => PlayerPrefs.SetInt("Saw Tutorial", 1));
         World.Run(3);
@@ -46,7 +46,7 @@ public class ProgressJobs : World
     }
 
     [Fact]
-    public void J3_CustomizationRoom()
+    public void CustomizationRoom()
     {
         UICustomization ui = Room(() =>
         {
@@ -78,7 +78,7 @@ public class ProgressJobs : World
     };
 
     [Fact]
-    public void J9_Progress()
+    public void Progress()
     {
         World.Play();
         int goal = ManagerData.goalItemID;
@@ -99,7 +99,7 @@ public class ProgressJobs : World
     internal static void Close(string hint) { Commands.Execute("call UITutorial.CloseChosenTutorial Tutorial " + hint); }
 
     [Fact]
-    public void J11_Tutorial()
+    public void Tutorial()
     {
         World.Start();
         World.Run(3);
@@ -132,10 +132,10 @@ public class ProgressJobs : World
     }
 
     [Fact]
-    public void J13_Ads()
+    public void Ads_BannerInterstitialAndVideo()
     {
         World.Play(() => { PlayerPrefs.SetInt("Rounds Before Ads", 2); PlayerPrefs.SetInt("Rounds Played", 1); PlayerPrefs.SetInt("Collected First Soul", 1); });
-        Assert.Equal(16, Ads.shownAds[0]);
+        Assert.Equal(Appodeal.BANNER_TOP, Ads.shownAds[0]);
         Assert.True(Ads.isTesting);
         Assert.Same(Object.FindObjectOfType<ManagerAds>(), Ads.nonSkippableVideoCallbacks);
         Assert.DoesNotContain(3, Ads.shownAds);
@@ -148,7 +148,7 @@ public class ProgressJobs : World
     }
 
     [Fact]
-    public void J18_KeptAcrossRestart()
+    public void KeptAcrossRestart()
     {
         World.Play();
         BreakGem(World.Enemy);
