@@ -183,7 +183,7 @@ public class Player : MonoBehaviour {
                 grabbedLimb = character.gem.parent.gameObject;
                 if (!targetJoint)
                 {
-                    targetJoint = grabbedLimb.gameObject.AddComponent<TargetJoint2D>();
+                    targetJoint = grabbedLimb.AddComponent<TargetJoint2D>();
                     targetJoint.autoConfigureTarget = false;
                     targetJoint.anchor = Vector2.zero;
                     targetJoint.dampingRatio = ManagerSettings.playerGrabDamping;
@@ -244,7 +244,7 @@ public class Player : MonoBehaviour {
                     character.Ragdoll();
                     if (!targetJoint)
                     {
-                        targetJoint = grabbedLimb.gameObject.AddComponent<TargetJoint2D>();
+                        targetJoint = grabbedLimb.AddComponent<TargetJoint2D>();
                         targetJoint.autoConfigureTarget = false;
                         // for gem
                         if (grabbedLimb == character.gem.parent.gameObject)
